@@ -54,9 +54,9 @@ namespace Abi_2_Library.InstancedModelProcessor
 
         public bool IsTechniqueSupported(InstancingTechnique technique)
         {
-            // Only Auto is checked against the device, and it needs pixel shader model 3 or
+            // Only HardwareInstancing is checked against the device, and it needs pixel shader model 3 or
             // higher. Every other technique is reported as supported.
-            if (technique == InstancingTechnique.Auto)
+            if (technique == InstancingTechnique.HardwareInstancing)
             {
                 GraphicsDeviceCapabilities capabilities = graphicsDevice.GraphicsDeviceCapabilities;
                 return capabilities.PixelShaderVersion.Major >= 3;

@@ -1,6 +1,5 @@
 using Hound;
 using Hound.Audio;
-using Hound.Core;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,4 +1,3 @@
-using Hound.Core;
 using Microsoft.Xna.Framework.Content;
 using System;
 

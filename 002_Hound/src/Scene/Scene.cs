@@ -166,9 +166,9 @@ namespace Hound.Scene
 
 		internal void InternalInitialize()
 		{
-			// Runs only once, from Nothingly. A second call, for example from a duplicate queue
+			// Runs only once, from Uninitialized. A second call, for example from a duplicate queue
 			// entry, does nothing.
-			if (this.state == SceneState.Nothingly)
+			if (this.state == SceneState.Uninitialized)
 			{
 				if (this.SceneManager.Game.GraphicsDevice == null)
 				{
@@ -272,7 +272,7 @@ namespace Hound.Scene
 
 			// Children can be added only once this scene has started initialization and before it
 			// begins exiting.
-			if (this.state == SceneState.Nothingly || this.state >= SceneState.Exiting)
+			if (this.state == SceneState.Uninitialized || this.state >= SceneState.Exiting)
 			{
 				throw new InvalidOperationException("現在のシーン状態ではサブシーンを設定できません。");
 			}
@@ -282,7 +282,7 @@ namespace Hound.Scene
 			// This sets a manager-wide flag on every add, not a per-child one. The enable argument
 			// is not used.
 			this.SceneManager.IsBackgroundLoad=backgroundload;
-			if (childscene.state == SceneState.Nothingly)
+			if (childscene.state == SceneState.Uninitialized)
 			{
 				childscene.Parent = this;
 				this.SceneManager.AddSceneInitializeQueue(childscene.InternalInitialize);

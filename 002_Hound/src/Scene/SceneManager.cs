@@ -255,7 +255,7 @@ namespace Hound.Scene
 
             // Scenes already initialized are not queued again, so reusing a scene skips its
             // initialization.
-            if (newscene.State == SceneState.UNINITIALISED)
+            if (newscene.State == SceneState.Uninitialized)
             {
                 AddSceneInitializeQueue(newscene.InternalInitialize);
             }
