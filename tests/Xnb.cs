@@ -99,6 +99,21 @@ namespace Tests
             return Obj<Texture2DReader>(w => { w.Write(width); w.Write(height); w.Write((int)SurfaceFormat.Color); });
         }
 
+        /// <summary>A font in the layout that both font readers read; every glyph is 8 wide with 1 before and after it.</summary>
+        public Xnb Font(Type reader, string characters, int lineSpacing, float spacing, char? defaultCharacter)
+        {
+            return Obj(reader, x =>
+            {
+                x.Texture(256, 256);
+                x.List<char>(characters.Length, (y, i) => y.Obj<CharReader>(w => w.Write(characters[i])));
+                x.List<Rectangle>(characters.Length, (y, i) => y.Rect(0, 2, 8, 10));
+                x.Obj(typeof(NullableReader<char>), y => { y.W.Write(defaultCharacter.HasValue); if (defaultCharacter.HasValue) y.Obj<CharReader>(w => w.Write(defaultCharacter.Value)); });
+                x.List<Rectangle>(characters.Length, (y, i) => y.Rect(i * 8, 0, 8, 12));
+                x.List<Vector3>(characters.Length, (y, i) => y.Vec3(new Vector3(1, 8, 1)));
+                x.Int(lineSpacing).Float(spacing);
+            });
+        }
+
         public static void WriteVector3(BinaryWriter w, Vector3 v) { w.Write(v.X); w.Write(v.Y); w.Write(v.Z); }
         public static void WriteRect(BinaryWriter w, int x, int y, int width, int height) { w.Write(x); w.Write(y); w.Write(width); w.Write(height); }
         public static void WriteColor(BinaryWriter w, Color c) { w.Write(c.R); w.Write(c.G); w.Write(c.B); w.Write(c.A); }

@@ -11,6 +11,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public struct DrawCall
         {
             public Texture2D Texture;
+            public string Text;
             public Vector2 Position;
             public Rectangle? Destination;
             public Rectangle? Source;
@@ -53,6 +54,13 @@ namespace Microsoft.Xna.Framework.Graphics
                 Rotation = rotation, Origin = origin, Effects = effects, Depth = layerDepth });
         }
 
+        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation,
+            Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
+        {
+            Add(new DrawCall { Text = text, Position = position, Color = color, Rotation = rotation, Origin = origin,
+                Scale = new Vector2(scale), Effects = effects, Depth = layerDepth });
+        }
+
         private void Add(DrawCall call)
         {
             if (!IsBegun) throw new InvalidOperationException("Begin must be called before Draw.");
@@ -60,16 +68,15 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
+    /// <summary>Measures from its glyphs' kerning: the space before, the width and the space after each one.</summary>
     public class SpriteFont
     {
-        private readonly Dictionary<char, int> indices = new Dictionary<char, int>();
-        private readonly List<Rectangle> croppings;
+        private readonly List<char> characters;
         private readonly List<Vector3> kerning;
 
-        internal SpriteFont(List<char> characters, List<Rectangle> croppings, List<Vector3> kerning, int lineSpacing, float spacing, char? defaultCharacter)
+        internal SpriteFont(List<char> characters, List<Vector3> kerning, int lineSpacing, float spacing, char? defaultCharacter)
         {
-            for (int i = 0; i < characters.Count; i++) indices[characters[i]] = i;
-            this.croppings = croppings;
+            this.characters = characters;
             this.kerning = kerning;
             LineSpacing = lineSpacing;
             Spacing = spacing;
@@ -79,5 +86,42 @@ namespace Microsoft.Xna.Framework.Graphics
         public int LineSpacing { get; set; }
         public float Spacing { get; set; }
         public char? DefaultCharacter { get; set; }
+
+        public Vector2 MeasureString(string text)
+        {
+            string[] lines = text.Split('\n');
+            float width = 0f;
+            foreach (string line in lines)
+            {
+                float lineWidth = 0f;
+                for (int i = 0; i < line.Length; i++)
+                {
+                    int index = characters.IndexOf(line[i]);
+                    if (index < 0 && DefaultCharacter.HasValue) index = characters.IndexOf(DefaultCharacter.Value);
+                    if (index < 0) throw new ArgumentException("The font has no character " + line[i] + ".", "text");
+                    Vector3 k = kerning[index];
+                    lineWidth += k.X + k.Y + k.Z + (i > 0 ? Spacing : 0f);
+                }
+                width = Math.Max(width, lineWidth);
+            }
+            return new Vector2(width, lines.Length * LineSpacing);
+        }
+    }
+
+    // Texture2D, List<char> characters, List<Rectangle> croppings, char? default character,
+    // List<Rectangle> regions, List<Vector3> kerning, int line spacing, float spacing; each through ReadObject
+    public class SpriteFontReader : Content.ContentTypeReader<SpriteFont>
+    {
+        protected override SpriteFont Read(Content.ContentReader input, SpriteFont existingInstance)
+        {
+            input.ReadObject<Texture2D>();
+            List<char> characters = input.ReadObject<List<char>>();
+            input.ReadObject<List<Rectangle>>();
+            char? defaultCharacter = input.ReadObject<char?>();
+            input.ReadObject<List<Rectangle>>();
+            List<Vector3> kerning = input.ReadObject<List<Vector3>>();
+            int lineSpacing = input.ReadObject<int>();
+            return new SpriteFont(characters, kerning, lineSpacing, input.ReadObject<float>(), defaultCharacter);
+        }
     }
 }
