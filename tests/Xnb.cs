@@ -57,9 +57,9 @@ namespace Tests
         }
 
         /// <summary>An object read by <typeparamref name="TReader"/>: its reader number, then its data.</summary>
-        public Xnb Obj<TReader>(Action<BinaryWriter> data) where TReader : ContentTypeReader
+        public Xnb Obj<TReader>(Action<Xnb> data) where TReader : ContentTypeReader
         {
-            return Obj(typeof(TReader), delegate(Xnb x) { data(x.W); });
+            return Obj(typeof(TReader), data);
         }
 
         public Xnb Obj(Type reader, Action<Xnb> data)
@@ -76,17 +76,17 @@ namespace Tests
         /// <summary>A shared resource's number here, its object written at the end of the file.</summary>
         public Xnb Shared(Action<Xnb> obj) { shared.Add(obj); W.Write7BitEncodedInt(shared.Count); return this; }
 
-        public Xnb Int(int v) { return Obj<Int32Reader>(w => w.Write(v)); }
-        public Xnb Float(float v) { return Obj<SingleReader>(w => w.Write(v)); }
-        public Xnb Bool(bool v) { return Obj<BooleanReader>(w => w.Write(v)); }
-        public Xnb Str(string v) { return v == null ? Null() : Obj<Microsoft.Xna.Framework.Content.StringReader>(w => w.Write(v)); }
-        public Xnb Vec2(float x, float y) { return Obj<Vector2Reader>(w => { w.Write(x); w.Write(y); }); }
-        public Xnb Vec3(Vector3 v) { return Obj<Vector3Reader>(w => WriteVector3(w, v)); }
-        public Xnb Rect(int x, int y, int width, int height) { return Obj<RectangleReader>(w => WriteRect(w, x, y, width, height)); }
-        public Xnb Col(Color c) { return Obj<ColorReader>(w => WriteColor(w, c)); }
-        public Xnb Mat(Matrix m) { return Obj<MatrixReader>(w => WriteMatrix(w, m)); }
-        public Xnb Time(TimeSpan t) { return Obj<TimeSpanReader>(w => w.Write(t.Ticks)); }
-        public Xnb Enum<T>(T v) where T : struct { return Obj<EnumReader<T>>(w => w.Write(Convert.ToInt32(v))); }
+        public Xnb Int(int v) { return Obj<Int32Reader>(o => o.W.Write(v)); }
+        public Xnb Float(float v) { return Obj<SingleReader>(o => o.W.Write(v)); }
+        public Xnb Bool(bool v) { return Obj<BooleanReader>(o => o.W.Write(v)); }
+        public Xnb Str(string v) { return v == null ? Null() : Obj<Microsoft.Xna.Framework.Content.StringReader>(o => o.W.Write(v)); }
+        public Xnb Vec2(float x, float y) { return Obj<Vector2Reader>(o => { o.W.Write(x); o.W.Write(y); }); }
+        public Xnb Vec3(Vector3 v) { return Obj<Vector3Reader>(o => WriteVector3(o.W, v)); }
+        public Xnb Rect(int x, int y, int width, int height) { return Obj<RectangleReader>(o => WriteRect(o.W, x, y, width, height)); }
+        public Xnb Col(Color c) { return Obj<ColorReader>(o => WriteColor(o.W, c)); }
+        public Xnb Mat(Matrix m) { return Obj<MatrixReader>(o => WriteMatrix(o.W, m)); }
+        public Xnb Time(TimeSpan t) { return Obj<TimeSpanReader>(o => o.W.Write(t.Ticks)); }
+        public Xnb Enum<T>(T v) where T : struct { return Obj<EnumReader<T>>(o => o.W.Write(Convert.ToInt32(v))); }
 
         /// <summary>A List&lt;T&gt;: its count, then each item as <paramref name="item"/> writes it.</summary>
         public Xnb List<T>(int count, Action<Xnb, int> item)
@@ -96,7 +96,7 @@ namespace Tests
 
         public Xnb Texture(int width, int height)
         {
-            return Obj<Texture2DReader>(w => { w.Write(width); w.Write(height); w.Write((int)SurfaceFormat.Color); });
+            return Obj<Texture2DReader>(o => { o.W.Write(width); o.W.Write(height); o.W.Write((int)SurfaceFormat.Color); });
         }
 
         /// <summary>A font in the layout that both font readers read; every glyph is 8 wide with 1 before and after it.</summary>
@@ -105,12 +105,24 @@ namespace Tests
             return Obj(reader, x =>
             {
                 x.Texture(256, 256);
-                x.List<char>(characters.Length, (y, i) => y.Obj<CharReader>(w => w.Write(characters[i])));
+                x.List<char>(characters.Length, (y, i) => y.Obj<CharReader>(o => o.W.Write(characters[i])));
                 x.List<Rectangle>(characters.Length, (y, i) => y.Rect(0, 2, 8, 10));
-                x.Obj(typeof(NullableReader<char>), y => { y.W.Write(defaultCharacter.HasValue); if (defaultCharacter.HasValue) y.Obj<CharReader>(w => w.Write(defaultCharacter.Value)); });
+                x.Obj(typeof(NullableReader<char>), y => { y.W.Write(defaultCharacter.HasValue); if (defaultCharacter.HasValue) y.Obj<CharReader>(o => o.W.Write(defaultCharacter.Value)); });
                 x.List<Rectangle>(characters.Length, (y, i) => y.Rect(i * 8, 0, 8, 12));
                 x.List<Vector3>(characters.Length, (y, i) => y.Vec3(new Vector3(1, 8, 1)));
                 x.Int(lineSpacing).Float(spacing);
+            });
+        }
+
+        /// <summary>An effect with these techniques, of one pass each, and parameters.</summary>
+        public Xnb Effect(string[] techniques, params string[] parameters)
+        {
+            return Obj<EffectReader>(o =>
+            {
+                o.W.Write(techniques.Length);
+                foreach (string t in techniques) { o.W.Write(t); o.W.Write(1); }
+                o.W.Write(parameters.Length);
+                foreach (string p in parameters) o.W.Write(p);
             });
         }
 

@@ -117,4 +117,59 @@ namespace Microsoft.Xna.Framework.Content
             return new TextureCube(input.GraphicsDevice, size, 1, (SurfaceFormat)input.ReadInt32());
         }
     }
+
+    // int32 technique count, then each technique's name and int32 pass count; int32 parameter count,
+    // then each parameter's name
+    public class EffectReader : ContentTypeReader<Effect>
+    {
+        protected override Effect Read(ContentReader input, Effect existingInstance)
+        {
+            List<KeyValuePair<string, int>> techniques = new List<KeyValuePair<string, int>>();
+            for (int i = input.ReadInt32(); i > 0; i--) techniques.Add(new KeyValuePair<string, int>(input.ReadString(), input.ReadInt32()));
+            List<string> parameters = new List<string>();
+            for (int i = input.ReadInt32(); i > 0; i--) parameters.Add(input.ReadString());
+            return new Effect(input.GraphicsDevice, techniques, parameters);
+        }
+    }
+
+    // int32 element count, then per element: int16 stream, int16 offset, and one byte each for the
+    // format, the method, the usage and the usage index
+    public class VertexDeclarationReader : ContentTypeReader<VertexDeclaration>
+    {
+        protected override VertexDeclaration Read(ContentReader input, VertexDeclaration existingInstance)
+        {
+            VertexElement[] elements = new VertexElement[input.ReadInt32()];
+            for (int i = 0; i < elements.Length; i++)
+            {
+                elements[i] = new VertexElement(input.ReadInt16(), input.ReadInt16(), (VertexElementFormat)input.ReadByte(),
+                    (VertexElementMethod)input.ReadByte(), (VertexElementUsage)input.ReadByte(), input.ReadByte());
+            }
+            return new VertexDeclaration(input.GraphicsDevice, elements);
+        }
+    }
+
+    // int32 size in bytes, then the bytes
+    public class VertexBufferReader : ContentTypeReader<VertexBuffer>
+    {
+        protected override VertexBuffer Read(ContentReader input, VertexBuffer existingInstance)
+        {
+            byte[] data = input.ReadBytes(input.ReadInt32());
+            VertexBuffer buffer = new VertexBuffer(input.GraphicsDevice, data.Length, BufferUsage.None);
+            buffer.SetData(data);
+            return buffer;
+        }
+    }
+
+    // bool (true: 16-bit indices), int32 size in bytes, then the bytes
+    public class IndexBufferReader : ContentTypeReader<IndexBuffer>
+    {
+        protected override IndexBuffer Read(ContentReader input, IndexBuffer existingInstance)
+        {
+            IndexElementSize size = input.ReadBoolean() ? IndexElementSize.SixteenBits : IndexElementSize.ThirtyTwoBits;
+            byte[] data = input.ReadBytes(input.ReadInt32());
+            IndexBuffer buffer = new IndexBuffer(input.GraphicsDevice, data.Length, BufferUsage.None, size);
+            buffer.SetData(data);
+            return buffer;
+        }
+    }
 }

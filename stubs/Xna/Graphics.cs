@@ -196,8 +196,8 @@ namespace Microsoft.Xna.Framework.Graphics
         public IndexBuffer Indices { get; set; }
         public VertexStreamCollection Vertices { get; private set; }
         public GraphicsDeviceCapabilities GraphicsDeviceCapabilities { get; private set; }
-        /// <summary>The primitives asked for by DrawPrimitives and DrawIndexedPrimitives, in order.</summary>
-        public List<PrimitiveType> DrawnPrimitives { get; } = new List<PrimitiveType>();
+        /// <summary>Each DrawPrimitives call's type and primitive count, in order.</summary>
+        public List<KeyValuePair<PrimitiveType, int>> DrawnPrimitives { get; } = new List<KeyValuePair<PrimitiveType, int>>();
         public bool IsDisposed { get; private set; }
 
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
@@ -218,7 +218,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount)
         {
-            DrawnPrimitives.Add(primitiveType);
+            DrawnPrimitives.Add(new KeyValuePair<PrimitiveType, int>(primitiveType, primitiveCount));
         }
 
         public void Dispose() { IsDisposed = true; }
