@@ -54,6 +54,13 @@ namespace Microsoft.Xna.Framework.Graphics
                 Rotation = rotation, Origin = origin, Effects = effects, Depth = layerDepth });
         }
 
+        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation,
+            Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
+        {
+            Add(new DrawCall { Texture = texture, Position = position, Source = sourceRectangle, Color = color,
+                Rotation = rotation, Origin = origin, Scale = scale, Effects = effects, Depth = layerDepth });
+        }
+
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation,
             Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {

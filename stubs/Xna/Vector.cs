@@ -22,6 +22,7 @@ namespace Microsoft.Xna.Framework
 
         public float Length() { return ToN().Length(); }
         public float LengthSquared() { return ToN().LengthSquared(); }
+        public void Normalize() { this = From(N.Vector2.Normalize(ToN())); }
 
         public static Vector2 Lerp(Vector2 value1, Vector2 value2, float amount)
         { return From(N.Vector2.Lerp(value1.ToN(), value2.ToN(), amount)); }
