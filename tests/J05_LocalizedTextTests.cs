@@ -1,0 +1,90 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Hound.Graphics;
+using Hound.Text;
+using Hound.UI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace Tests
+{
+    public class J05_LocalizedTextTests
+    {
+        public const string Characters = "abcdefghijklmnopqrstuvwxyz <>/?";
+
+        private static void WriteTexts(TestGame game)
+        {
+            Xnb.Write(game.ContentRoot, "text/dictionary", x => x.Obj<LocalizedTextDictionaryTypeReader>(y =>
+            {
+                y.W.Write("en");
+                y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(2); z.Str("en").Str("text/en").Str("ja").Str("text/ja"); });
+            }));
+            foreach (string lang in new[] { "en", "ja" })
+            {
+                Xnb.Write(game.ContentRoot, "text/" + lang, x => x.Obj<LocalizedTextTypeReader>(y =>
+                {
+                    y.W.Write("fonts/" + lang);
+                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(2); z.Str("lang").Str(lang).Str("msg").Str("aaa <b>bbb ccc</b> ddd"); });
+                }));
+                Xnb.Write(game.ContentRoot, "fonts/" + lang, x => x.Font(typeof(SpriteFontExTypeReader), Characters, lang == "en" ? 12 : 16, 0, '?'));
+            }
+        }
+
+        private static LocalizedTextDictionary Load(TestGame game, string culture)
+        {
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                return new ContentManager(game.Services, "Content").Load<LocalizedTextDictionary>("text/dictionary");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void J05_LocalizedText()
+        {
+            using (TestGame game = new TestGame())
+            {
+                UIManager manager = new UIManager(game);
+                game.Components.Add(manager);
+                game.Start();
+                WriteTexts(game);
+                LocalizedTextDictionary ja = Load(game, "ja-JP");
+                Assert.Equal("ja", ja["lang"]);
+                Assert.Equal(16, ja.Font.LineSpacing);
+                LocalizedTextDictionary fallback = Load(game, "fr-FR");
+                Assert.Equal("en", fallback["lang"]);
+                Assert.Equal(12, fallback.Font.LineSpacing);
+
+                UiFile file = new UiFile();
+                file.Scenes.Add(new UiNode { Name = "s", Children = new[]
+                {
+                    new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = "msg",
+                        Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
+                } });
+                file.Write(game.ContentRoot, "ui/text");
+                UIData data = game.Content.Load<UIData>("ui/text");
+                data.TextList = fallback;
+                UISceneAdapter scene = new UISceneAdapter(data.Scenes["s"]);
+                manager.AddTask(scene);
+                game.Frame(2);
+
+                SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
+                batch.Begin();
+                scene.Draw(new GameTime(), batch);
+                batch.End();
+                string[] lines = batch.Drawn.GroupBy(d => d.Position.Y)
+                    .Select(g => new string(g.Select(d => Characters[d.Source.Value.X / 8]).ToArray())).ToArray();
+                // Wrapped at the box's width between words, the bold run closed and reopened across the break.
+                Assert.Equal(new[] { "aaa <b>bbb</b>", "<b>ccc</b> ddd" }, lines);
+            }
+        }
+    }
+}
