@@ -236,6 +236,7 @@ namespace Hound.Scene
 		// 子シーンリストをチェックします。
 		private void CheckSubSceneList()
 		{
+			this.needChecklist = false;
 			this.UpdateState();
 			// Sorts in ascending Priority order, so lower values update and draw first. The
 			// subtraction can overflow for priorities far apart.
@@ -279,6 +280,7 @@ namespace Hound.Scene
 			// The same scene can be added twice, since there is no duplicate check. Only a
 			// not-yet-initialized child gets a parent and an initialize request.
 			this.subscenes.Add(childscene);
+			this.needChecklist = true;
 			// This sets a manager-wide flag on every add, not a per-child one. The enable argument
 			// is not used.
 			this.SceneManager.IsBackgroundLoad=backgroundload;

@@ -169,8 +169,8 @@ namespace Hound.Scene
                 if (InitFuncQueue.Count > 0 || ExitFuncQueue.Count > 0)
                 {
                     LoadThread = new Thread(LoadProcesse);
-                    LoadThread.Start();
                     isLoading = true;
+                    LoadThread.Start();
                 }
             }
 
