@@ -167,7 +167,7 @@ namespace Hound.Graphics.SceneGraph
             {
                 // Parent on the right composes child-local first, then parent, giving the world
                 // transform.
-                AbsoluteTransform = parent.AbsoluteTransform * AbsoluteTransform;
+                AbsoluteTransform = AbsoluteTransform * parent.AbsoluteTransform;
             }
 
             // 更新
