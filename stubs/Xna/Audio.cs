@@ -46,11 +46,9 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public bool IsDisposed { get; private set; }
-        /// <summary>The cues that PlayCue started.</summary>
-        public List<Cue> PlayedCues { get; } = new List<Cue>();
 
         public Cue GetCue(string name) { return new Cue(name); }
-        public void PlayCue(string name) { Cue cue = new Cue(name); cue.Play(); PlayedCues.Add(cue); }
+        public void PlayCue(string name) { new Cue(name).Play(); }
         public void Dispose() { IsDisposed = true; }
     }
 
