@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Xunit;
+using ThreadPool = Hound.Utility.ThreadPool;
+
+namespace Tests
+{
+    public class J17_ThreadPoolTests
+    {
+        [Fact]
+        public void J17_ThreadPool()
+        {
+            using (TestGame game = new TestGame())
+            {
+                int main = Thread.CurrentThread.ManagedThreadId;
+                List<int> inline = new List<int>();
+                ThreadPool pool = new ThreadPool(game);
+                game.Components.Add(pool);
+                game.Start();
+                pool.AddQueue(t => inline.Add(1));
+                pool.AddQueue(t => inline.Add(2));
+                game.Frame();
+                Assert.Equal(new[] { 1, 2 }, inline);
+
+                // With workers, Start with wait returns once its group is done, off the game thread.
+                pool.MaxThreads = 2;
+                int done = 0, onMain = 0;
+                for (int i = 0; i < 3; i++)
+                {
+                    pool.AddQueue(t => { Thread.Sleep(20); if (Thread.CurrentThread.ManagedThreadId == main) Interlocked.Increment(ref onMain); Interlocked.Increment(ref done); });
+                }
+                pool.Start(new GameTime(), true);
+                Assert.Equal(3, Volatile.Read(ref done));
+                Assert.Equal(0, onMain);
+            }
+        }
+
+        [Fact]
+        public void PoolLimits()
+        {
+            using (TestGame game = new TestGame())
+            {
+                new ThreadPool(game);
+                Assert.Throws<ArgumentException>(() => new ThreadPool(game));
+                ThreadPool pool = (ThreadPool)game.Services.GetService(typeof(ThreadPool));
+                Assert.Throws<ArgumentOutOfRangeException>(() => pool.MaxThreads = 5);
+                pool.Dispose();
+            }
+        }
+    }
+}
