@@ -75,9 +75,9 @@ namespace Abi_2_Library.Graphics
 		{
 			// 一番最後の瞬間
             float maxTime = (float)keyframesValue[ keyframesValue.Count - 1 ].Time.TotalMilliseconds;
-            // The time wraps by the last key's time even when not looping. Example: last key at
-            // 1000 ms and time 2500 gives 500.
-            float timeInMilli = (float)time.TotalMilliseconds % maxTime;
+            // When looping, the time wraps by the last key's time; otherwise it holds at the last
+            // key. Example: last key at 1000 ms and time 2500 gives 500 when looping.
+            float timeInMilli = loop ? (float)time.TotalMilliseconds % maxTime : Math.Min((float)time.TotalMilliseconds, maxTime);
             // An exact multiple of the span lands on zero. It returns the first key when looping
             // and the last otherwise.
             if ( timeInMilli == 0 )
