@@ -86,5 +86,32 @@ namespace Tests
                 Assert.Equal(new[] { "aaa <b>bbb</b>", "<b>ccc</b> ddd" }, lines);
             }
         }
+
+        [Fact]
+        public void AnUnknownTextIdAndAMissingLanguageThrow()
+        {
+            using (TestGame game = new TestGame().Start())
+            {
+                WriteTexts(game);
+                UiFile file = new UiFile();
+                file.Scenes.Add(new UiNode { Name = "s", Children = new[]
+                {
+                    new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = "none",
+                        Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
+                } });
+                file.Write(game.ContentRoot, "ui/text");
+                UIData data = game.Content.Load<UIData>("ui/text");
+                data.TextList = Load(game, "en-US");
+                Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => new UISceneAdapter(data.Scenes["s"]));
+
+                // The default language must be in the table when the culture's is not.
+                Xnb.Write(game.ContentRoot, "text/dictionary", x => x.Obj<LocalizedTextDictionaryTypeReader>(y =>
+                {
+                    y.W.Write("de");
+                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(1); z.Str("ja").Str("text/ja"); });
+                }));
+                Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => Load(game, "fr-FR"));
+            }
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Tests
     public class J08_SpriteEffectTests
     {
         /// <summary>The particle effect that GpuParticle loads, in Content/fx.</summary>
-        public static void WriteParticleEffect(TestGame game)
+        internal static void WriteParticleEffect(TestGame game)
         {
             Xnb.Write(game.ContentRoot, "fx/gpuparticle_xdk", x => x.Effect(new[] { "VIEWPARAMTEX", "EMIT", "OP", "DRAWPARTICLES" },
                 "Tex", "PTV0", "PTV1", "PTV2", "PTC", "ProjTM", "ViewTM", "ViewParamTexPos"));

@@ -25,7 +25,9 @@ namespace Tests
 
         private static void Near(Vector3 expected, Vector3 actual)
         {
-            Assert.True((expected - actual).Length() < 1e-4f, expected + " != " + actual);
+            Assert.Equal(expected.X, actual.X, 4);
+            Assert.Equal(expected.Y, actual.Y, 4);
+            Assert.Equal(expected.Z, actual.Z, 4);
         }
 
         [Fact]

@@ -61,13 +61,12 @@ namespace Microsoft.Xna.Framework.Audio
         public string Name { get; private set; }
         public bool IsPlaying { get; private set; }
         public bool IsPaused { get; private set; }
-        public bool IsStopped { get; private set; }
         public bool IsDisposed { get; private set; }
 
-        public void Play() { IsPlaying = true; IsPaused = false; IsStopped = false; }
+        public void Play() { IsPlaying = true; IsPaused = false; }
         public void Pause() { if (IsPlaying) IsPaused = true; }
         public void Resume() { IsPaused = false; }
-        public void Stop(AudioStopOptions options) { IsPlaying = false; IsPaused = false; IsStopped = true; }
+        public void Stop(AudioStopOptions options) { IsPlaying = false; IsPaused = false; }
         public void Apply3D(AudioListener listener, AudioEmitter emitter) { }
         public float GetVariable(string name) { float value; variables.TryGetValue(name, out value); return value; }
         public void SetVariable(string name, float value) { variables[name] = value; }

@@ -11,10 +11,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255) { }
         public Color(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
-        public Color(Vector3 vector) : this(vector.X, vector.Y, vector.Z, 1f) { }
-        public Color(Vector4 vector) : this(vector.X, vector.Y, vector.Z, vector.W) { }
 
         private static byte ToByte(float value)
         {
@@ -29,7 +26,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public static Color Black { get { return new Color(0, 0, 0, 255); } }
         public static Color White { get { return new Color(255, 255, 255, 255); } }
 
-        public Vector3 ToVector3() { return new Vector3(r / 255f, g / 255f, b / 255f); }
         public Vector4 ToVector4() { return new Vector4(r / 255f, g / 255f, b / 255f, a / 255f); }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }

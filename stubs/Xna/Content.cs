@@ -139,8 +139,6 @@ namespace Microsoft.Xna.Framework.Content
 
         public Vector2 ReadVector2() { return new Vector2(ReadSingle(), ReadSingle()); }
         public Vector3 ReadVector3() { return new Vector3(ReadSingle(), ReadSingle(), ReadSingle()); }
-        public Vector4 ReadVector4() { return new Vector4(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
-        public Quaternion ReadQuaternion() { return new Quaternion(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
         public Color ReadColor() { return new Color(ReadByte(), ReadByte(), ReadByte(), ReadByte()); }
 
         public Matrix ReadMatrix()

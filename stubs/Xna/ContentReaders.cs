@@ -24,12 +24,8 @@ namespace Microsoft.Xna.Framework.Content
     public class Vector2Reader : ContentTypeReader<Vector2> { protected override Vector2 Read(ContentReader input, Vector2 existingInstance) { return input.ReadVector2(); } }
     // three float32
     public class Vector3Reader : ContentTypeReader<Vector3> { protected override Vector3 Read(ContentReader input, Vector3 existingInstance) { return input.ReadVector3(); } }
-    // four float32
-    public class Vector4Reader : ContentTypeReader<Vector4> { protected override Vector4 Read(ContentReader input, Vector4 existingInstance) { return input.ReadVector4(); } }
     // sixteen float32, M11 to M44
     public class MatrixReader : ContentTypeReader<Matrix> { protected override Matrix Read(ContentReader input, Matrix existingInstance) { return input.ReadMatrix(); } }
-    // four float32: X, Y, Z, W
-    public class QuaternionReader : ContentTypeReader<Quaternion> { protected override Quaternion Read(ContentReader input, Quaternion existingInstance) { return input.ReadQuaternion(); } }
     // four bytes: R, G, B, A
     public class ColorReader : ContentTypeReader<Color> { protected override Color Read(ContentReader input, Color existingInstance) { return input.ReadColor(); } }
 

@@ -15,16 +15,10 @@ namespace Microsoft.Xna.Framework.Graphics
         /// <summary>The value last set.</summary>
         public object Value { get; private set; }
 
-        public void SetValue(bool value) { Value = value; }
         public void SetValue(int value) { Value = value; }
-        public void SetValue(float value) { Value = value; }
-        public void SetValue(float[] value) { Value = value; }
-        public void SetValue(Vector2 value) { Value = value; }
-        public void SetValue(Vector2[] value) { Value = value; }
         public void SetValue(Vector3 value) { Value = value; }
         public void SetValue(Vector3[] value) { Value = value; }
         public void SetValue(Vector4 value) { Value = value; }
-        public void SetValue(Vector4[] value) { Value = value; }
         public void SetValue(Matrix value) { Value = value; }
         public void SetValue(Texture value) { Value = value; }
     }
@@ -88,10 +82,8 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectCollection<EffectTechnique> Techniques { get; private set; }
         public EffectCollection<EffectParameter> Parameters { get; private set; }
         public EffectTechnique CurrentTechnique { get; set; }
-        /// <summary>How many times Begin ran.</summary>
-        public int BeginCount { get; private set; }
 
-        public void Begin() { BeginCount++; }
+        public void Begin() { }
         public void End() { }
         public void CommitChanges() { }
     }
@@ -125,19 +117,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class DirectionalLight
     {
-        private readonly EffectParameter direction, diffuseColor, specularColor;
-        private Vector3 directionValue, diffuseValue, specularValue;
-
         public DirectionalLight(EffectParameter directionParameter, EffectParameter diffuseColorParameter, EffectParameter specularColorParameter)
         {
-            direction = directionParameter;
-            diffuseColor = diffuseColorParameter;
-            specularColor = specularColorParameter;
         }
-
-        public bool Enabled { get; set; }
-        public Vector3 Direction { get { return directionValue; } set { directionValue = value; direction.SetValue(value); } }
-        public Vector3 DiffuseColor { get { return diffuseValue; } set { diffuseValue = value; diffuseColor.SetValue(value); } }
-        public Vector3 SpecularColor { get { return specularValue; } set { specularValue = value; specularColor.SetValue(value); } }
     }
 }

@@ -16,15 +16,9 @@ namespace Microsoft.Xna.Framework
 
         public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
         {
-            TotalRealTime = totalRealTime;
-            ElapsedRealTime = elapsedRealTime;
-            TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
         }
 
-        public TimeSpan TotalRealTime { get; private set; }
-        public TimeSpan ElapsedRealTime { get; private set; }
-        public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedGameTime { get; private set; }
     }
 
@@ -75,8 +69,6 @@ namespace Microsoft.Xna.Framework
             }
             services.Add(type, provider);
         }
-
-        public void RemoveService(Type type) { services.Remove(type); }
 
         public object GetService(Type type)
         {
@@ -219,7 +211,7 @@ namespace Microsoft.Xna.Framework
     public class Game : IDisposable
     {
         /// <summary>The fixed step of Run and Tick.</summary>
-        public static readonly TimeSpan TargetElapsedTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
+        private static readonly TimeSpan TargetElapsedTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
 
         private readonly List<IGameComponent> pendingInitialize = new List<IGameComponent>();
         private bool initialized;
@@ -352,14 +344,11 @@ namespace Microsoft.Xna.Framework
     /// <summary>Makes the stand-in device at the preferred back-buffer size and serves it.</summary>
     public class GraphicsDeviceManager : IGraphicsDeviceService, IGraphicsDeviceManager, IDisposable
     {
-        public const int DefaultBackBufferWidth = 800;
-        public const int DefaultBackBufferHeight = 600;
-
         public GraphicsDeviceManager(Game game)
         {
             if (game == null) throw new ArgumentNullException("game");
-            PreferredBackBufferWidth = DefaultBackBufferWidth;
-            PreferredBackBufferHeight = DefaultBackBufferHeight;
+            PreferredBackBufferWidth = 800;
+            PreferredBackBufferHeight = 600;
             game.Services.AddService(typeof(IGraphicsDeviceManager), this);
             game.Services.AddService(typeof(IGraphicsDeviceService), this);
         }

@@ -154,20 +154,15 @@ namespace Microsoft.Xna.Framework.Graphics
     public class GraphicsDeviceCapabilities
     {
         public Version PixelShaderVersion { get { return new Version(3, 0); } }
-        public Version VertexShaderVersion { get { return new Version(3, 0); } }
     }
 
     public class VertexStream
     {
         public VertexBuffer VertexBuffer { get; private set; }
-        public int OffsetInBytes { get; private set; }
-        public int VertexStride { get; private set; }
 
         public void SetSource(VertexBuffer vertexBuffer, int offsetInBytes, int vertexStride)
         {
             VertexBuffer = vertexBuffer;
-            OffsetInBytes = offsetInBytes;
-            VertexStride = vertexStride;
         }
     }
 
@@ -193,7 +188,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Viewport Viewport { get; set; }
         public DepthStencilBuffer DepthStencilBuffer { get; set; }
         public VertexDeclaration VertexDeclaration { get; set; }
-        public IndexBuffer Indices { get; set; }
         public VertexStreamCollection Vertices { get; private set; }
         public GraphicsDeviceCapabilities GraphicsDeviceCapabilities { get; private set; }
         /// <summary>Each DrawPrimitives call's type and primitive count, in order.</summary>
@@ -239,7 +233,6 @@ namespace Microsoft.Xna.Framework.Graphics
             GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
-            Format = format;
         }
 
         public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format,
@@ -251,7 +244,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public DepthFormat Format { get; private set; }
         public MultiSampleType MultiSampleType { get; private set; }
     }
 
@@ -267,12 +259,10 @@ namespace Microsoft.Xna.Framework.Graphics
             GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
-            Format = format;
         }
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public SurfaceFormat Format { get; private set; }
     }
 
     public class TextureCube : Texture
@@ -281,11 +271,9 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             GraphicsDevice = graphicsDevice;
             Size = size;
-            Format = format;
         }
 
         public int Size { get; private set; }
-        public SurfaceFormat Format { get; private set; }
     }
 
     public abstract class RenderTarget : GraphicsResource

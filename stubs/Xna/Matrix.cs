@@ -43,9 +43,8 @@ namespace Microsoft.Xna.Framework
 
         public static Matrix CreateTranslation(Vector3 position) { return From(N.Matrix4x4.CreateTranslation(position.ToN())); }
         public static Matrix CreateTranslation(float x, float y, float z) { return From(N.Matrix4x4.CreateTranslation(x, y, z)); }
-        public static Matrix CreateScale(float scale) { return From(N.Matrix4x4.CreateScale(scale)); }
-        public static Matrix CreateScale(Vector3 scales) { return From(N.Matrix4x4.CreateScale(scales.ToN())); }
         public static Matrix CreateScale(float x, float y, float z) { return From(N.Matrix4x4.CreateScale(x, y, z)); }
+        public static Matrix CreateScale(Vector3 scales) { return From(N.Matrix4x4.CreateScale(scales.ToN())); }
         public static Matrix CreateRotationX(float radians) { return From(N.Matrix4x4.CreateRotationX(radians)); }
         public static Matrix CreateRotationY(float radians) { return From(N.Matrix4x4.CreateRotationY(radians)); }
         public static Matrix CreateRotationZ(float radians) { return From(N.Matrix4x4.CreateRotationZ(radians)); }
@@ -58,7 +57,6 @@ namespace Microsoft.Xna.Framework
         {
             return From(N.Matrix4x4.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance));
         }
-        public static Matrix Multiply(Matrix matrix1, Matrix matrix2) { return From(matrix1.ToN() * matrix2.ToN()); }
         public static void Multiply(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = From(matrix1.ToN() * matrix2.ToN()); }
 
         public bool Decompose(out Vector3 scale, out Quaternion rotation, out Vector3 translation)
@@ -111,14 +109,8 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
-        public const float Pi = MathF.PI;
-        public const float PiOver2 = MathF.PI / 2f;
-        public const float PiOver4 = MathF.PI / 4f;
-        public const float TwoPi = MathF.PI * 2f;
-
         public static float Lerp(float value1, float value2, float amount) { return value1 + (value2 - value1) * amount; }
         public static float ToRadians(float degrees) { return degrees * (MathF.PI / 180f); }
-        public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
     }
 
     [Serializable]
@@ -147,10 +139,6 @@ namespace Microsoft.Xna.Framework
         public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
 
         public static Rectangle Empty { get { return new Rectangle(); } }
-        public int Left { get { return X; } }
-        public int Right { get { return X + Width; } }
-        public int Top { get { return Y; } }
-        public int Bottom { get { return Y + Height; } }
 
         public static bool operator ==(Rectangle a, Rectangle b) { return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height; }
         public static bool operator !=(Rectangle a, Rectangle b) { return !(a == b); }

@@ -10,13 +10,12 @@ namespace Microsoft.Xna.Framework.Media
 {
     public enum MediaState { Stopped, Playing, Paused }
 
-    public sealed class Song : IDisposable
+    public sealed class Song
     {
         internal Song(string name, TimeSpan duration) { Name = name; Duration = duration; }
 
         public string Name { get; private set; }
         public TimeSpan Duration { get; private set; }
-        public void Dispose() { }
     }
 
     // string name, int32 duration in milliseconds
@@ -82,7 +81,6 @@ namespace Microsoft.Xna.Framework.Media
         public static event EventHandler MediaStateChanged;
 
         public static MediaState State { get { return state; } }
-        public static Song Queue { get; private set; }
         public static float Volume { get; set; }
         public static bool IsMuted { get; set; }
         public static bool IsRepeating { get; set; }
@@ -96,7 +94,6 @@ namespace Microsoft.Xna.Framework.Media
         public static void Play(Song song)
         {
             if (song == null) throw new ArgumentNullException("song");
-            Queue = song;
             SetState(MediaState.Playing);
         }
 

@@ -31,7 +31,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         /// <summary>Every Draw call since the batch was made.</summary>
         public List<DrawCall> Drawn { get; } = new List<DrawCall>();
-        public bool IsBegun { get; private set; }
+        private bool IsBegun;
 
         public void Begin() { Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None); }
 
@@ -65,7 +65,7 @@ namespace Microsoft.Xna.Framework.Graphics
             Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
             Add(new DrawCall { Text = text, Position = position, Color = color, Rotation = rotation, Origin = origin,
-                Scale = new Vector2(scale), Effects = effects, Depth = layerDepth });
+                Scale = new Vector2(scale, scale), Effects = effects, Depth = layerDepth });
         }
 
         private void Add(DrawCall call)

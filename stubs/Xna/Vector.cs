@@ -12,10 +12,9 @@ namespace Microsoft.Xna.Framework
         public float Y;
 
         public Vector2(float x, float y) { X = x; Y = y; }
-        public Vector2(float value) { X = value; Y = value; }
 
         public static Vector2 Zero { get { return new Vector2(); } }
-        public static Vector2 One { get { return new Vector2(1f); } }
+        public static Vector2 One { get { return new Vector2(1f, 1f); } }
 
         internal N.Vector2 ToN() { return new N.Vector2(X, Y); }
         internal static Vector2 From(N.Vector2 v) { return new Vector2(v.X, v.Y); }
@@ -31,11 +30,8 @@ namespace Microsoft.Xna.Framework
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.X, -a.Y); }
         public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.X * b.X, a.Y * b.Y); }
         public static Vector2 operator *(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator *(float s, Vector2 a) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.X / b.X, a.Y / b.Y); }
         public static Vector2 operator /(Vector2 a, float s) { return new Vector2(a.X / s, a.Y / s); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -53,18 +49,13 @@ namespace Microsoft.Xna.Framework
         public float Z;
 
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public Vector3(float value) { X = value; Y = value; Z = value; }
-        public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
 
         public static Vector3 Zero { get { return new Vector3(); } }
-        public static Vector3 One { get { return new Vector3(1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
 
         internal N.Vector3 ToN() { return new N.Vector3(X, Y, Z); }
         internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
 
-        public float Length() { return ToN().Length(); }
-        public void Normalize() { this = From(N.Vector3.Normalize(ToN())); }
 
         public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
         { return From(N.Vector3.Lerp(value1.ToN(), value2.ToN(), amount)); }
@@ -75,11 +66,7 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.ToN() + b.ToN()); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.ToN() - b.ToN()); }
-        public static Vector3 operator -(Vector3 a) { return From(-a.ToN()); }
-        public static Vector3 operator *(Vector3 a, Vector3 b) { return From(a.ToN() * b.ToN()); }
         public static Vector3 operator *(Vector3 a, float s) { return From(a.ToN() * s); }
-        public static Vector3 operator *(float s, Vector3 a) { return From(a.ToN() * s); }
-        public static Vector3 operator /(Vector3 a, float s) { return From(a.ToN() / s); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public bool Equals(Vector3 other) { return this == other; }
@@ -97,11 +84,8 @@ namespace Microsoft.Xna.Framework
         public float W;
 
         public Vector4(float x, float y, float z, float w) { X = x; Y = y; Z = z; W = w; }
-        public Vector4(Vector2 value, float z, float w) { X = value.X; Y = value.Y; Z = z; W = w; }
         public Vector4(Vector3 value, float w) { X = value.X; Y = value.Y; Z = value.Z; W = w; }
 
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.X + b.X, a.Y + b.Y, a.Z + b.Z, a.W + b.W); }
-        public static Vector4 operator *(Vector4 a, float s) { return new Vector4(a.X * s, a.Y * s, a.Z * s, a.W * s); }
         public static bool operator ==(Vector4 a, Vector4 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
         public bool Equals(Vector4 other) { return this == other; }
