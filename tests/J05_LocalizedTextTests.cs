@@ -47,6 +47,19 @@ namespace Tests
             }
         }
 
+        // A scene of one localized text node, 75 wide, showing text id.
+        private static UIData TextScene(TestGame game, string id)
+        {
+            UiFile file = new UiFile();
+            file.Scenes.Add(new UiNode { Name = "s", Children = new[]
+            {
+                new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = id,
+                    Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
+            } });
+            file.Write(game.ContentRoot, "ui/text");
+            return game.Content.Load<UIData>("ui/text");
+        }
+
         [Fact]
         public void J05_LocalizedText()
         {
@@ -63,14 +76,7 @@ namespace Tests
                 Assert.Equal("en", fallback["lang"]);
                 Assert.Equal(12, fallback.Font.LineSpacing);
 
-                UiFile file = new UiFile();
-                file.Scenes.Add(new UiNode { Name = "s", Children = new[]
-                {
-                    new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = "msg",
-                        Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
-                } });
-                file.Write(game.ContentRoot, "ui/text");
-                UIData data = game.Content.Load<UIData>("ui/text");
+                UIData data = TextScene(game, "msg");
                 data.TextList = fallback;
                 UISceneAdapter scene = new UISceneAdapter(data.Scenes["s"]);
                 manager.AddTask(scene);
@@ -93,14 +99,7 @@ namespace Tests
             using (TestGame game = new TestGame().Start())
             {
                 WriteTexts(game);
-                UiFile file = new UiFile();
-                file.Scenes.Add(new UiNode { Name = "s", Children = new[]
-                {
-                    new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = "none",
-                        Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
-                } });
-                file.Write(game.ContentRoot, "ui/text");
-                UIData data = game.Content.Load<UIData>("ui/text");
+                UIData data = TextScene(game, "none");
                 data.TextList = Load(game, "en-US");
                 Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => new UISceneAdapter(data.Scenes["s"]));
 

@@ -81,8 +81,8 @@ namespace Tests
         public Xnb Bool(bool v) { return Obj<BooleanReader>(o => o.W.Write(v)); }
         public Xnb Str(string v) { return v == null ? Null() : Obj<Microsoft.Xna.Framework.Content.StringReader>(o => o.W.Write(v)); }
         public Xnb Vec2(float x, float y) { return Obj<Vector2Reader>(o => { o.W.Write(x); o.W.Write(y); }); }
-        public Xnb Vec3(Vector3 v) { return Obj<Vector3Reader>(o => WriteVector3(o.W, v)); }
-        public Xnb Rect(int x, int y, int width, int height) { return Obj<RectangleReader>(o => WriteRect(o.W, x, y, width, height)); }
+        public Xnb Vec3(Vector3 v) { return Obj<Vector3Reader>(o => { o.W.Write(v.X); o.W.Write(v.Y); o.W.Write(v.Z); }); }
+        public Xnb Rect(int x, int y, int width, int height) { return Obj<RectangleReader>(o => { o.W.Write(x); o.W.Write(y); o.W.Write(width); o.W.Write(height); }); }
         public Xnb Col(Color c) { return Obj<ColorReader>(o => WriteColor(o.W, c)); }
         public Xnb Mat(Matrix m) { return Obj<MatrixReader>(o => WriteMatrix(o.W, m)); }
         public Xnb Time(TimeSpan t) { return Obj<TimeSpanReader>(o => o.W.Write(t.Ticks)); }
@@ -126,8 +126,6 @@ namespace Tests
             });
         }
 
-        public static void WriteVector3(BinaryWriter w, Vector3 v) { w.Write(v.X); w.Write(v.Y); w.Write(v.Z); }
-        public static void WriteRect(BinaryWriter w, int x, int y, int width, int height) { w.Write(x); w.Write(y); w.Write(width); w.Write(height); }
         public static void WriteColor(BinaryWriter w, Color c) { w.Write(c.R); w.Write(c.G); w.Write(c.B); w.Write(c.A); }
 
         public static void WriteMatrix(BinaryWriter w, Matrix m)
