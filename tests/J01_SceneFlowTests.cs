@@ -15,7 +15,7 @@ namespace Tests
             public readonly List<string> Log;
             public readonly string Name;
             public ManualResetEventSlim Gate = new ManualResetEventSlim(true);
-            public Action OnUpdate;
+            public Action OnUpdate, OnInit;
             public int InitThread;
 
             public LogScene(SceneManager manager, string name, List<string> log) : base(manager) { Name = name; Log = log; }
@@ -24,6 +24,7 @@ namespace Tests
             {
                 Gate.Wait(5000);
                 InitThread = Thread.CurrentThread.ManagedThreadId;
+                if (OnInit != null) OnInit();
                 lock (Log) Log.Add(Name + ".init");
             }
 
@@ -40,7 +41,7 @@ namespace Tests
 
         private static void FrameUntilLoaded(TestGame game, SceneManager manager)
         {
-            for (int i = 0; i < 500 && manager.IsLoadingScene; i++) { Thread.Sleep(2); game.Frame(); }
+            for (int i = 0; i == 0 || (i < 500 && manager.IsLoadingScene); i++) { Thread.Sleep(2); game.Frame(); }
             Assert.False(manager.IsLoadingScene);
         }
 
@@ -62,7 +63,10 @@ namespace Tests
                 game.Start();
                 manager.LoadingScreen = new LogScene(manager, "loading", log);
 
+                // Children added with priorities 2 then 1 in Initialize load with it and run in Priority order.
                 LogScene a = new LogScene(manager, "a", log) { Gate = new ManualResetEventSlim(false) };
+                LogScene c1 = new LogScene(manager, "c1", log) { Priority = 2 }, c2 = new LogScene(manager, "c2", log) { Priority = 1 };
+                a.OnInit = () => { a.AddChildScene(c1); a.AddChildScene(c2); };
                 manager.ChangeScene(a);
                 Assert.Equal(new[] { "loading.update", "loading.draw" }, Frame(game, log));
                 Assert.True(manager.IsLoadingScene);
@@ -70,12 +74,6 @@ namespace Tests
                 FrameUntilLoaded(game, manager);
                 Assert.Same(a, manager.ActiveScene);
                 Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, a.InitThread);
-
-                // Children added with priorities 2 then 1 update and draw in Priority order.
-                LogScene c1 = new LogScene(manager, "c1", log) { Priority = 2 }, c2 = new LogScene(manager, "c2", log) { Priority = 1 };
-                a.OnUpdate = () => { a.AddChildScene(c1); a.AddChildScene(c2); };
-                game.Frame(2);
-                FrameUntilLoaded(game, manager);
                 Assert.Equal(new[] { "a.update", "c2.update", "c1.update", "a.draw", "c2.draw", "c1.draw" }, Frame(game, log));
 
                 c2.IsEnable = false;

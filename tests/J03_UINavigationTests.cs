@@ -29,7 +29,8 @@ namespace Tests
                 new object[] { "Push", 100, NamedFrameType.Play, null },
                 new object[] { "PushEnd", 150, NamedFrameType.Stop, null },
             } });
-            UiNode second = Button("second", 100, "third", null);
+            UiNode second = Button("second", 100, "third", null), third = Button("third", 150, null, "next");
+            third.Left = "first";
             second.Enable = false;
             file.Scenes.Add(new UiNode
             {
@@ -42,7 +43,7 @@ namespace Tests
                 },
                 Children = new[]
                 {
-                    Button("first", 50, "second", "next"), second, Button("third", 150, null, "next"),
+                    Button("first", 50, "second", "next"), second, third,
                     new UiNode { Name = "cursor", Type = NodeType.Cursor, Fields = x => x.Vec2(-10, 0).Str("btn") },
                 },
             });
@@ -73,15 +74,19 @@ namespace Tests
                 game.Frame();
                 Assert.Equal(before + (new Vector2(90, 50) - before) / 2, cursor.Position);
 
-                // Down skips the disabled second button.
+                // Down skips the disabled second button; left follows NaviLeft, right (unlinked here) stays.
                 game.Press(Buttons.DPadDown);
                 Assert.Same(menu.Adapters["third"], menu.Focus);
+                game.Press(Buttons.DPadRight);
+                Assert.Same(menu.Adapters["third"], menu.Focus);
+                game.Press(Buttons.DPadLeft);
+                Assert.Same(menu.Adapters["first"], menu.Focus);
 
                 game.Press();
                 game.Press(Buttons.A);
-                UIButtonNodeAdapter third = (UIButtonNodeAdapter)menu.Adapters["third"];
-                Assert.Equal(UIStateType.Push, third.State);
-                Assert.Equal("Push", third.ActiveNamedFrame.Name);
+                UIButtonNodeAdapter first = (UIButtonNodeAdapter)menu.Adapters["first"];
+                Assert.Equal(UIStateType.Push, first.State);
+                Assert.Equal("Push", first.ActiveNamedFrame.Name);
 
                 game.Frame(4);
                 Assert.True(menu.isChangeScene);

@@ -22,6 +22,11 @@ namespace Tests
                 new UiKey { Time = 0, Scale = new Vector2(2, 2), Color = new Color(200, 0, 0, 255) },
                 new UiKey { Time = 100, Position = new Vector2(100, 50), Scale = new Vector2(3, 3), Color = new Color(0, 0, 200, 255), Alpha = 0.5f },
             }));
+            file.TimeLines.Add(Tuple.Create("ease", false, new[]
+            {
+                new UiKey { Time = 0, Interpolation = InterpolationType.Spline, Position = new Vector2(10, 10) },
+                new UiKey { Time = 192, Interpolation = InterpolationType.Spline, Position = new Vector2(110, 60) },
+            }));
             file.TimeLines.Add(Tuple.Create("fill", false, new[]
             {
                 new UiKey { Time = 0, Rectangle = new Rectangle(0, 0, 0, 10) },
@@ -43,8 +48,9 @@ namespace Tests
                     new UiNode { Name = "mover", Type = NodeType.Text, TimeLine = "move", Position = new Vector2(7, 7), Text = "a", Fields = x => x.Col(Color.White) },
                     new UiNode { Name = "img", Type = NodeType.Image, Position = new Vector2(10, 20), Fields = x => x.Str("frame").Enum(ImgeFillType.None).Bool(true).Bool(false).Rect(2, 3, 20, 10) },
                     new UiNode { Name = "nine", Type = NodeType.NineGrid, Position = new Vector2(200, 100), Scale = new Vector2(2, 1), Fields = x => x.Str("frame").Int(4).Int(4).Int(2).Int(2).Bool(false) },
-                    new UiNode { Name = "counter", Type = NodeType.Counter, Position = new Vector2(300, 0), Fields = x => x.Obj<Microsoft.Xna.Framework.Content.ByteReader>(o => o.W.Write((byte)3)).Bool(false).Str("digits") },
-                    new UiNode { Name = "bar", Type = NodeType.ProgressBar, Fields = x => x.Bool(false).Str("bar") },
+                    new UiNode { Name = "counter", Type = NodeType.Counter, Value = 12, Position = new Vector2(300, 0), Fields = x => x.Obj<Microsoft.Xna.Framework.Content.ByteReader>(o => o.W.Write((byte)3)).Bool(false).Str("digits") },
+                    new UiNode { Name = "bar", Type = NodeType.ProgressBar, Value = 30, Fields = x => x.Bool(false).Str("bar") },
+                    new UiNode { Name = "eased", Type = NodeType.Text, TimeLine = "ease", Text = "a", Fields = x => x.Col(Color.White) },
                 },
             });
             file.Write(game.ContentRoot, "ui/layout");
@@ -64,9 +70,7 @@ namespace Tests
                 game.Start();
                 UISceneAdapter scene = new UISceneAdapter(Layout(game).Scenes["layout"]);
                 manager.AddTask(scene);
-                scene.Adapters["counter"].Value = 21;
                 UIProgressBarNodeAdapter bar = (UIProgressBarNodeAdapter)scene.Adapters["bar"];
-                bar.Value = 40;
                 game.Frame(3);
 
                 // 48 ms into the 100 ms timeline: position, scale, colour and alpha are 48% of the way.
@@ -74,6 +78,8 @@ namespace Tests
                 Assert.Equal(7 + 93 * 0.48f, mover.AbsoluteCommand.Position.X, 3);
                 Assert.Equal(7 + 43 * 0.48f, mover.AbsoluteCommand.Position.Y, 3);
                 Assert.Equal(2.48f, mover.AbsoluteCommand.Scale.X, 3);
+                // A quarter of the way into a segment ending in a Spline key, the node has gone 0.15625 of it.
+                Assert.Equal(new Vector2(25.625f, 17.8125f), scene.Adapters["eased"].AbsoluteCommand.Position);
 
                 SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
                 batch.Begin();
@@ -95,16 +101,16 @@ namespace Tests
                 Assert.Equal(new Rectangle(68, 34, 24, 12), nine[8].Source);
                 Assert.Equal(new Rectangle(208, 102, 48, 12), nine[8].Destination);
 
-                // The counter draws 21 in three digits with no leading zero.
+                // The counter draws the file's 12 in three digits with no leading zero.
                 SpriteBatch.DrawCall[] digits = batch.Drawn.Skip(11).Take(2).ToArray();
-                Assert.Equal(new Rectangle(16, 0, 8, 12), digits[0].Source);
+                Assert.Equal(new Rectangle(8, 0, 8, 12), digits[0].Source);
                 Assert.Equal(new Vector2(308, 0), digits[0].Position);
-                Assert.Equal(new Rectangle(8, 0, 8, 12), digits[1].Source);
+                Assert.Equal(new Rectangle(16, 0, 8, 12), digits[1].Source);
                 Assert.Equal(new Vector2(316, 0), digits[1].Position);
 
-                // The bar's fill follows Value along its timeline.
+                // The bar's fill follows Value along its timeline, from the file's value to the one the game sets.
                 UIImageNodeAdapter fill = (UIImageNodeAdapter)bar.Adapters["fill"];
-                Assert.Equal(40, fill.DstRect.Width);
+                Assert.Equal(30, fill.DstRect.Width);
                 bar.Value = 75;
                 game.Frame();
                 Assert.Equal(75, fill.DstRect.Width);

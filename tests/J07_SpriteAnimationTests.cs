@@ -40,21 +40,21 @@ namespace Tests
             w.Write(2f); w.Write(2f); w.Write(0.5f); w.Write(0f); w.Write(0f); w.Write(true);
         }
 
-        private static void Key(Xnb x, int time, Vector2 position)
+        private static void Key(Xnb x, int time, Vector2 position, InterpolationType type)
         {
             x.Obj<KeyFrameTypeReader>(k =>
             {
-                k.W.Write(time); k.W.Write((byte)InterpolationType.Liner); k.W.Write(1);
+                k.W.Write(time); k.W.Write((byte)type); k.W.Write(1);
                 k.Obj<KeyFrameCommandTypeReader>(c => { c.W.Write((byte)KeyFrameCommandType.Position); c.W.Write(position.X); c.W.Write(position.Y); });
             });
         }
 
-        private static Node Load(TestGame game)
+        private static Node Load(TestGame game, InterpolationType type = InterpolationType.Liner)
         {
             Xnb.Write(game.ContentRoot, "sprites/sheet", x => x.Texture(64, 64));
             Xnb.Write(game.ContentRoot, "sprites/scene", x => x.Obj<SpriteSceneTypeReader>(y => y.List<Node>(1, (z, i) =>
                 ImageNode(z, "root", new Vector2(100, 100), new Color(255, 128, 255, 255),
-                    t => t.Obj<TimeLineTypeReader>(u => { u.W.Write(false); u.W.Write(2); Key(u, 0, Vector2.Zero); Key(u, 100, new Vector2(100, 0)); }),
+                    t => t.Obj<TimeLineTypeReader>(u => { u.W.Write(false); u.W.Write(2); Key(u, 0, Vector2.Zero, type); Key(u, 100, new Vector2(100, 0), type); }),
                     c => ImageNode(c, "child", new Vector2(10, 0), new Color(128, 255, 255, 255), null)))));
             return game.Content.Load<SpriteSceneData>("sprites/scene").NodeList[0];
         }
@@ -96,6 +96,7 @@ namespace Tests
                 Assert.False(root.IsPlay);
                 Assert.Equal(64f, root.AbsoluteCommand.Position.X);
                 root.RemoveNamedFrame("hold");
+                root.IsPlay = true;
                 root.AddNamedFrame(new NamedFrame { Name = "start", Time = 0, Type = NamedFrameType.Play });
                 root.AddNamedFrame(new NamedFrame { Name = "again", Time = 90, Type = NamedFrameType.Jump, JumpFrame = "start" });
                 game.Frame(2);
@@ -111,6 +112,32 @@ namespace Tests
                 // A message sent from anywhere in the tree reaches its target.
                 child.SendMessage(7, this, listener, new Message());
                 Assert.Equal(new uint[] { 7 }, listener.Received);
+            }
+        }
+
+        [Fact]
+        public void SplineKeysEasePausedNodesHoldAndLayersSort()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.Start();
+                SpriteManager sprites = new SpriteManager(game);
+                game.Components.Add(sprites);
+                Node root = Load(game, InterpolationType.Spline);
+                Layer[] layers = { new Layer { Priority = 2, Sprite = root }, new Layer { Priority = 1 }, new Layer { Priority = 3 } };
+                foreach (Layer layer in layers) sprites.AddLayer(layer);
+
+                // A quarter of the way into a segment ending in a Spline key, the node has gone 0.15625 of it.
+                root.Time = 9;
+                game.Frame();
+                Assert.Equal(new[] { layers[1], layers[0], layers[2] }, sprites.Layers);
+                Assert.Equal(15.625f, root.AbsoluteCommand.Position.X, 3);
+
+                // A paused node keeps its time and place.
+                root.IsPlay = false;
+                game.Frame();
+                Assert.Equal(25, root.Time);
+                Assert.Equal(15.625f, root.AbsoluteCommand.Position.X, 3);
             }
         }
     }

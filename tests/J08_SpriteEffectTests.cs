@@ -18,7 +18,7 @@ namespace Tests
                 "Tex", "PTV0", "PTV1", "PTV2", "PTC", "ProjTM", "ViewTM", "ViewParamTexPos"));
         }
 
-        // Frame 1 holds one part, frame 2 one particle emitter; "loop" plays 1 to 100 ms then 2 to 200 ms, "once" plays 1 to 100 ms.
+        // Frame 1 holds one part, frame 2 one particle emitter; "loop" plays 1 to 100 ms then 2 to 200 ms, "once" plays 1 to 100 ms then 2 to 200 ms without looping.
         private static void WriteData(TestGame game)
         {
             Xnb.Write(game.ContentRoot, "effects/spark", x => x.Obj<SpriteEffectDataReader>(y =>
@@ -33,7 +33,7 @@ namespace Tests
                     .Vec2(0, 0).Vec2(0, 0).Vec2(128, 64).Float(32).Float(2);
                 y.Int(2);
                 y.Str("loop").Bool(true).Int(2).Int(1).Int(100).Int(2).Int(200);
-                y.Str("once").Bool(false).Int(1).Int(1).Int(100);
+                y.Str("once").Bool(false).Int(2).Int(1).Int(100).Int(2).Int(200);
             }));
         }
 
@@ -89,9 +89,10 @@ namespace Tests
                 looping.Timer = 199;
                 Assert.Equal(FrameType.Particle, looping.CurrentFrame[0].Type);
 
-                SpriteEffect once = new SpriteEffect { Sequence = data.Sequence["once"], Timer = 100 };
+                SpriteEffect once = new SpriteEffect { Sequence = data.Sequence["once"], Timer = 200 };
                 Assert.True(once.IsEnable);
-                once.Timer = 101;
+                Assert.Equal(FrameType.Particle, once.CurrentFrame[0].Type);
+                once.Timer = 201;
                 Assert.False(once.IsEnable);
                 Assert.Null(once.CurrentFrame);
                 Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => data.Sequence["missing"]);

@@ -111,6 +111,13 @@ namespace Microsoft.Xna.Framework
     {
         public static float Lerp(float value1, float value2, float amount) { return value1 + (value2 - value1) * amount; }
         public static float ToRadians(float degrees) { return degrees * (MathF.PI / 180f); }
+
+        /// <summary>Blends with the amount (clamped to 0..1) eased by a cubic that starts and ends at rest.</summary>
+        public static float SmoothStep(float value1, float value2, float amount)
+        {
+            float t = Math.Clamp(amount, 0f, 1f);
+            return Lerp(value1, value2, t * t * (3f - 2f * t));
+        }
     }
 
     [Serializable]

@@ -117,20 +117,16 @@ namespace Hound.Scene
             }
 
             //前シーンの終了処理
-            foreach (SceneFunc func in ExitFuncQueue)
+            while (ExitFuncQueue.Count > 0)
             {
-                func();
+                ExitFuncQueue.Dequeue()();
             }
-            // Cleared only after every queued function has run, so anything enqueued during the
-            // run is dropped with them.
-            ExitFuncQueue.Clear();
 
             //新シーンの初期化処理
-            foreach (SceneFunc func in InitFuncQueue)
+            while (InitFuncQueue.Count > 0)
             {
-                func();
+                InitFuncQueue.Dequeue()();
             }
-            InitFuncQueue.Clear();
 
             // Locks on the thread object itself; isLoading is reset last so Update starts no new
             // load before the swap is done.

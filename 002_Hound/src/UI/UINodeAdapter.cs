@@ -256,6 +256,7 @@ namespace Hound.UI
             // NodeData stores the angle in degrees and it is kept in radians here.
             angle = MathHelper.ToRadians(nodedata.Angle);
             scale = nodedata.Scale;
+            nodevalue = nodedata.Value;
         }
 
         public virtual void Reset()
@@ -303,8 +304,6 @@ namespace Hound.UI
             // For example, an alpha of 0.5 gives A = 127, since the cast truncates.
             this.DrawColor = new Color(color.R, color.G, color.B, (byte)((float)255 * alpha));
             this.Text = nodedata.Text;
-            // This accumulates, so Value grows by nodedata.Value on every update.
-            this.Value += nodedata.Value;
 
             if (timeline != null)
             {
@@ -432,10 +431,9 @@ namespace Hound.UI
                             else if (arg.padstate.IsPress(Buttons.DPadLeft) ||
                                 arg.padstate.IsLeftStickLeft())
                             {
-                                // Left is routed to NaviRight and right to NaviLeft.
-                                if (this.NodeData.NaviRight != null)
+                                if (this.NodeData.NaviLeft != null)
                                 {
-                                    Root.ChangeFocus(this.NodeData.NaviRight, UINaviType.Right);
+                                    Root.ChangeFocus(this.NodeData.NaviLeft, UINaviType.Left);
 
                                     arg.IsProcessed = true;
                                     return;
@@ -444,9 +442,9 @@ namespace Hound.UI
                             else if (arg.padstate.IsPress(Buttons.DPadRight) ||
                                 arg.padstate.IsLeftStickRight())
                             {
-                                if (this.NodeData.NaviLeft != null)
+                                if (this.NodeData.NaviRight != null)
                                 {
-                                    Root.ChangeFocus(this.NodeData.NaviLeft, UINaviType.Left);
+                                    Root.ChangeFocus(this.NodeData.NaviRight, UINaviType.Right);
 
                                     arg.IsProcessed = true;
                                     return;
@@ -550,7 +548,12 @@ namespace Hound.UI
                     break;
 
                 case InterpolationType.Spline:
-                    
+                    if (beforekey == afterkey)
+                    {
+                        GetTransformNormal(list[beforekey]);
+                        return;
+                    }
+                    GetTransformSprine(list[beforekey], list[afterkey], param);
                     break;
 
                 default:
@@ -751,10 +754,12 @@ namespace Hound.UI
         /// <summary>
         /// スプライン補間値トランスフォーム値の取得
         /// </summary>
-        /// <param name="time">現在のタイムライン</param>
-        private void GetTransformSprine(int time)
+        /// <param name="key1">変化前のキーフレーム</param>
+        /// <param name="key2">変化後のキーフレーム</param>
+        /// <param name="param">補間係数</param>
+        private void GetTransformSprine(KeyFrameData key1, KeyFrameData key2, float param)
         {
-
+            GetTransformLiner(key1, key2, MathHelper.SmoothStep(0f, 1f, param));
         }
 
         /// <summary>

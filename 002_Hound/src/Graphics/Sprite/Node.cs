@@ -338,13 +338,16 @@ namespace Hound.Graphics.Sprite
                 }
 
                 // namedframes is never null here, so every node advances its own timer by the
-                // elapsed milliseconds.
+                // elapsed milliseconds while it plays.
                 if(parent == null || namedframes != null)
                 {
                     oldtime = Time;
                     // ElapsedGameTime.Milliseconds is only the milliseconds part, so a gap of 1.25
                     // s adds 250, not 1250.
-                    Time += gametime.ElapsedGameTime.Milliseconds;
+                    if (isplay)
+                    {
+                        Time += gametime.ElapsedGameTime.Milliseconds;
+                    }
                 }
                 else
                 {

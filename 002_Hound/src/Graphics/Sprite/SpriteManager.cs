@@ -203,6 +203,7 @@ public sealed class SpriteManager : DrawableGameComponent
         if (!this.Layerlist.Contains(layer))
         {
             this.Layerlist.Add(layer);
+            this.NeedSort = true;
             layer.Initialize(this);
         }
     }

@@ -156,9 +156,7 @@ namespace Hound.Graphics.Sprite
                             return;
                         }
 
-                        // This call changes nothing, so Spline segments show the node's own values
-                        // copied at the top of Update.
-                        GetTransformSpline(KeyFrames[interpol_a], KeyFrames[interpol_b], targetnode, ref outcommand);
+                        GetTransformSpline(KeyFrames[interpol_a], KeyFrames[interpol_b], targetnode, ref outcommand, param);
                         break;
                     }
             }
@@ -389,8 +387,9 @@ namespace Hound.Graphics.Sprite
             }
         }
 
-        private void GetTransformSpline(KeyFrame key1, KeyFrame key2, Node node, ref SpriteCommand outcommand)
+        private void GetTransformSpline(KeyFrame key1, KeyFrame key2, Node node, ref SpriteCommand outcommand, float param)
         {
+            GetTransformLiner(key1, key2, node, ref outcommand, MathHelper.SmoothStep(0f, 1f, param));
         }
 
         public void SortKeyFrame()
