@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using Hound.Graphics;
 using Hound.Text;
 using Hound.UI;
@@ -27,7 +30,8 @@ namespace Tests
                 Xnb.Write(game.ContentRoot, "text/" + lang, x => x.Obj<LocalizedTextTypeReader>(y =>
                 {
                     y.W.Write("fonts/" + lang);
-                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(2); z.Str("lang").Str(lang).Str("msg").Str("aaa <b>bbb ccc</b> ddd"); });
+                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(4); z.Str("lang").Str(lang).Str("msg").Str("aaa <b>bbb ccc</b> ddd");
+                        z.Str("tagged").Str("<c>aaa bbb</c> ccc ddd").Str("spaced").Str("aaa bbbbb ccc"); });
                 }));
                 Xnb.Write(game.ContentRoot, "fonts/" + lang, x => x.Font(typeof(SpriteFontExTypeReader), Characters, lang == "en" ? 12 : 16, 0, '?'));
             }
@@ -47,17 +51,17 @@ namespace Tests
             }
         }
 
-        // A scene of one localized text node, 75 wide, showing text id.
-        private static UIData TextScene(TestGame game, string id)
+        // A scene of one localized text node, 75 wide unless given, showing text id.
+        private static UIData TextScene(TestGame game, string id, float width = 75)
         {
             UiFile file = new UiFile();
             file.Scenes.Add(new UiNode { Name = "s", Children = new[]
             {
                 new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = id,
-                    Fields = x => x.Col(Color.White).Vec2(75, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
+                    Fields = x => x.Col(Color.White).Vec2(width, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
             } });
-            file.Write(game.ContentRoot, "ui/text");
-            return game.Content.Load<UIData>("ui/text");
+            file.Write(game.ContentRoot, "ui/" + id);
+            return game.Content.Load<UIData>("ui/" + id);
         }
 
         [Fact]
@@ -88,8 +92,35 @@ namespace Tests
                 batch.End();
                 string[] lines = batch.Drawn.GroupBy(d => d.Position.Y)
                     .Select(g => new string(g.Select(d => Characters[d.Source.Value.X / 8]).ToArray())).ToArray();
-                // Wrapped at the box's width between words, the bold run closed and reopened across the break.
-                Assert.Equal(new[] { "aaa <b>bbb</b>", "<b>ccc</b> ddd" }, lines);
+                // Wrapped at the box's width between words; the markup takes no room and is not drawn, and the bold
+                // run is closed and reopened across the break.
+                Assert.Equal(new[] { "aaa bbb", "ccc ddd" }, lines);
+                Assert.Equal(new[] { "aaa <b>bbb</b>", "<b>ccc</b> ddd" }, Lines(scene.Adapters["msg"]));
+            }
+        }
+
+        private static string[] Lines(UINodeAdapter text)
+        {
+            object list = typeof(UILocalizedTextNodeAdapter).GetField("TextList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(text);
+            return ((List<StringBuilder>)list).Select(b => b.ToString()).ToArray();
+        }
+
+        [Fact]
+        public void BreaksKeepTagsInPlaceAndWordsWholeWithSpacing()
+        {
+            using (TestGame game = new TestGame().Start())
+            {
+                WriteTexts(game);
+                UIData data = TextScene(game, "tagged");
+                data.TextList = Load(game, "en-US");
+                // A closing tag just before the space dropped at a break ends the first line.
+                Assert.Equal("<c>aaa bbb</c>", Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"])[0]);
+
+                // The look-ahead counts the spacing before the rest of a word, so the word moves down whole.
+                data = TextScene(game, "spaced", 105);
+                data.TextList = Load(game, "en-US");
+                data.TextList.Font.Spacing = 2;
+                Assert.Equal(new[] { "aaa ", "bbbbb ", "ccc" }, Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"]));
             }
         }
 

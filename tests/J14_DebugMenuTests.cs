@@ -53,18 +53,23 @@ namespace Tests
         }
 
         [Fact]
-        public void UpFromTheFirstEntryWrapsToTheLastAndStartSelects()
+        public void UpFromTheFirstEntryWrapsToTheLastStartSelectsAndRemovingItReturnsToTheTop()
         {
             using (TestGame game = new TestGame())
             {
                 MenuEntry first = new MenuEntry("first"), last = new MenuEntry("last");
-                bool lastSelected = false;
+                bool firstSelected = false, lastSelected = false;
+                first.Selected += delegate { firstSelected = true; };
                 last.Selected += delegate { lastSelected = true; };
-                Menu(game, first, new MenuEntry("middle"), last);
+                DebugMenu menu = Menu(game, first, new MenuEntry("middle"), last);
 
                 game.Press(Buttons.DPadUp);
                 game.Press(Buttons.Start);
                 Assert.True(lastSelected);
+
+                menu.Entries.Remove(last);
+                game.Press(Buttons.A);
+                Assert.True(firstSelected);
             }
         }
 

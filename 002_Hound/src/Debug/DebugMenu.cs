@@ -126,7 +126,7 @@ namespace Hound.Debug
         public override void Update(GameTime gameTime)
         {
             // The selection returns to the top when the entry list has shrunk below it.
-            if (selectedEntry > Entries.Count) selectedEntry = 0;
+            if (selectedEntry >= Entries.Count) selectedEntry = 0;
             // パッド入力判定
             base.Update(gameTime);
             // base.Update has already refreshed the pad triggers. The first pad with a recognised

@@ -103,15 +103,30 @@ namespace Hound.Graphics
 
         /// <summary>
         /// Walks the text, giving each glyph's index, the top left of its cell and the end of its
-        /// line so far. '\n' starts a new line LineSpacing lower.
+        /// line so far. '\n' starts a new line LineSpacing lower. An unescaped &lt;...&gt; is markup
+        /// that takes no width, and a backslash makes the next character literal; neither is drawn.
         /// </summary>
         private void ForEachGlyph(ref StringProxy text, Action<int, Vector2, float> glyphAction)
         {
             Vector2 offset = Vector2.Zero;
             bool firstOnLine = true;
+            bool escape = false;
+            bool inTag = false;
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
+                if (inTag)
+                {
+                    inTag = c != '>';
+                    continue;
+                }
+                if (!escape && (c == '\\' || c == '<'))
+                {
+                    escape = c == '\\';
+                    inTag = c == '<';
+                    continue;
+                }
+                escape = false;
                 if (c == '\r')
                 {
                     continue;

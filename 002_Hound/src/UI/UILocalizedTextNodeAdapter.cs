@@ -101,6 +101,10 @@ namespace Hound.UI
                         if (wordSize.X < data.Size.X) 
                         {
                             builderSize += wordSize; 
+                            if (wordSize.X > 0)
+                            {
+                                builderSize.X += font.Spacing;
+                            }
                         }
                     }
 
@@ -152,7 +156,7 @@ namespace Hound.UI
         }
          
         /// <summary>
-        /// Decrements the index of each tag at or after every removed position. For example,
+        /// Decrements the index of each tag after every removed position. For example,
         /// removals at 5 and 9 move a tag at 10 to 8, and a tag at 7 to 6.
         /// </summary>
         private void RemoveStringIndexTagInfo(List<int> index, ref List<TagInfo> info)
@@ -161,7 +165,7 @@ namespace Hound.UI
             {
                 for (int j = 0; j < info.Count; j++)
                 { 
-                    if (index[i] <= info[j].Index)
+                    if (index[i] < info[j].Index)
                     {
                         var tt = info[j];
                         tt.Index = tt.Index - 1; 
