@@ -23,11 +23,14 @@ namespace Tests
             string folder = Path.Combine(game.ContentRoot, "Audio");
             Directory.CreateDirectory(folder);
             foreach (string file in new[] { "game.xgs", "bgm.xwb", "bgm.xsb" }) File.WriteAllBytes(Path.Combine(folder, file), new byte[0]);
-            Xnb.Write(game.ContentRoot, "Song/first", x => x.Obj<Song_localTypeReader>(y =>
+            foreach (string name in new[] { "first", "second" })
             {
-                y.W.Write("First"); y.W.Write(90000); y.W.Write("Music/first"); y.W.Write("bgm"); y.W.Write("first_sound");
-            }));
-            Xnb.Write(game.ContentRoot, "Music/first", x => x.Obj<Microsoft.Xna.Framework.Media.SongReader>(y => { y.W.Write("first"); y.W.Write(90000); }));
+                Xnb.Write(game.ContentRoot, "Song/" + name, x => x.Obj<Song_localTypeReader>(y =>
+                {
+                    y.W.Write(name == "first" ? "First" : "Second"); y.W.Write(90000); y.W.Write("Music/" + name); y.W.Write("bgm"); y.W.Write(name + "_sound");
+                }));
+                Xnb.Write(game.ContentRoot, "Music/" + name, x => x.Obj<Microsoft.Xna.Framework.Media.SongReader>(y => { y.W.Write(name); y.W.Write(90000); }));
+            }
             audio = new AudioManager(game, "Content/Audio/game.xgs");
             MediaPlayer player = new MediaPlayer(game, audio);
             game.Components.Add(audio);
@@ -36,11 +39,11 @@ namespace Tests
             return player;
         }
 
-        private static Cue Backing(AudioManager audio)
+        private static Cue Backing(AudioManager audio, string sound = "first_sound")
         {
             var cues = (Dictionary<string, Cue>)typeof(AudioManager).GetField("cuelist", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
             Cue cue;
-            return cues.TryGetValue("first_sound", out cue) ? cue : null;
+            return cues.TryGetValue(sound, out cue) ? cue : null;
         }
 
         [Fact]
@@ -51,7 +54,7 @@ namespace Tests
                 AudioManager audio;
                 MediaPlayer player = Player(game, out audio);
                 Microsoft.Xna.Framework.Media.MediaLibrary.AddSong("Library", TimeSpan.FromMinutes(1));
-                Assert.Equal(new[] { "First" }, player.FindSongs(FindTargetType.Local).Select(s => s.Name));
+                Assert.Equal(new[] { "First", "Second" }, player.FindSongs(FindTargetType.Local).Select(s => s.Name));
                 Assert.Contains("Library", player.FindSongs(FindTargetType.Extention).Select(s => s.Name));
                 SongCollection all = player.FindSongs(FindTargetType.All);
                 Assert.Equal(TimeSpan.FromSeconds(90), all["First"].Duration);
@@ -111,6 +114,27 @@ namespace Tests
                 game.Frame();
                 Assert.False(player.IsError);
                 Assert.Null(player.ActiveSong);
+                XnaPlayer.Stop();
+            }
+        }
+
+        [Fact]
+        public void LoadingASongWhileOnePlaysStopsTheOldBackingSound()
+        {
+            using (TestGame game = new TestGame())
+            {
+                AudioManager audio;
+                MediaPlayer player = Player(game, out audio);
+                SongCollection songs = player.FindSongs(FindTargetType.Local);
+                player.Load(songs["First"]);
+                player.Play();
+                Cue first = Backing(audio);
+
+                player.Load(songs["Second"]);
+                player.Play();
+                Assert.False(first.IsPlaying);
+                Assert.True(Backing(audio, "second_sound").IsPlaying);
+                Assert.Equal(MediaState.Playing, player.State);
                 XnaPlayer.Stop();
             }
         }

@@ -71,6 +71,10 @@ namespace Tests
                 player.Update(clip, ref time);
                 Assert.Equal(new Vector3(10, 0, 0), player.Transform[0].Translation);
                 Assert.True(clip.Keyframeset["root"].IsEnd(time, false));
+                // A one-shot clip starts from its first key.
+                time = TimeSpan.Zero;
+                player.Update(clip, ref time);
+                Assert.Equal(Vector3.Zero, player.Transform[0].Translation);
             }
         }
 

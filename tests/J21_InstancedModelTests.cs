@@ -98,6 +98,12 @@ namespace Tests
                 Assert.Equal(new uint[] { 79996, 79997, 79998, 79999 }, indices.Skip(79996));
 
                 Assert.Throws<InvalidOperationException>(() => InstancedIndexBuffer.Create(source, 20000, false));
+                // A one-triangle part fills the 16-bit range: 21845 copies, the last index 65534.
+                InstancedIndexBuffer triangle = InstancedIndexBuffer.Create(Indices(game.GraphicsDevice, 0, 1, 2), 1, false);
+                Assert.Equal(0xFFFF / 3, triangle.MaxInstances);
+                ushort[] copies = new ushort[0xFFFF];
+                triangle.GetData(copies);
+                Assert.Equal(65534, copies[0xFFFE]);
                 IndexBuffer thirtyTwo = new IndexBuffer(game.GraphicsDevice, 16, BufferUsage.None, IndexElementSize.ThirtyTwoBits);
                 Assert.Throws<ArgumentOutOfRangeException>(() => InstancedIndexBuffer.Create(thirtyTwo, 1, true));
             }

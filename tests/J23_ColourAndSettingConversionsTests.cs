@@ -42,6 +42,12 @@ namespace Tests
             Assert.Equal(0f, black.H);
             Assert.Equal(0f, black.V);
             Assert.Equal(new Color(128, 128, 128, 255), new HSVColor(0f, 0f, 128f / 255f, 1f).ToRgba());
+            // Hue 1 wraps to red; a grey has hue 0, so raising its saturation tints it red.
+            Assert.Equal(new Color(255, 0, 0, 255), new HSVColor(1f, 1f, 1f, 1f).ToRgba());
+            HSVColor grey = new HSVColor(new Color(128, 128, 128, 255));
+            Assert.Equal(0f, grey.H);
+            grey.S = 0.5f;
+            Assert.Equal(new Color(128, 64, 64, 255), grey.ToRgba());
             // A hue outside the six sectors gives transparent black.
             Assert.Equal(new Color(0, 0, 0, 0), new HSVColor(-0.5f, 1f, 1f, 1f).ToRgba());
         }

@@ -34,8 +34,9 @@ namespace Abi_2_Library.Graphics
 				if (max == v4.X)
 				{
 					// Red as max: pure magenta (1,0,1) gives a negative hue here, which the wrap
-					// below turns into 5/6.
-					h = DIV * (v4.Y - v4.Z) / (max - min) + 0.0f;
+					// below turns into 5/6. A grey, whose max is also its min, comes here too and
+					// gets hue 0.
+					h = max > min ? DIV * (v4.Y - v4.Z) / (max - min) + 0.0f : 0.0f;
 				}
 				else if (max == v4.Y)
 				{
@@ -63,10 +64,10 @@ namespace Abi_2_Library.Graphics
 		{
 			if (s > 0.0f)
 			{
-				// Picks one of six hue sectors, 0 to 5. For h = 0.5, h / DIV is 3, so Hi is 3 and
-				// f is 0.
+				// Picks one of six hue sectors, 0 to 5, and f is the fraction within it. For h = 0.5,
+				// h / DIV is 3, so Hi is 3 and f is 0; h = 1 wraps to sector 0.
 				int Hi = (int)(h / DIV) % 6;
-				float f = (h / DIV - Hi);
+				float f = (h / DIV - (int)(h / DIV));
 				float a2 = v * (1.0f - s);
 				float b = v * (1.0f - f * s);
 				float c = v * (1.0f - (1.0f - f) * s);

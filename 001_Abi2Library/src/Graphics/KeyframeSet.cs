@@ -78,18 +78,11 @@ namespace Abi_2_Library.Graphics
             // When looping, the time wraps by the last key's time; otherwise it holds at the last
             // key. Example: last key at 1000 ms and time 2500 gives 500 when looping.
             float timeInMilli = loop ? (float)time.TotalMilliseconds % maxTime : Math.Min((float)time.TotalMilliseconds, maxTime);
-            // An exact multiple of the span lands on zero. It returns the first key when looping
-            // and the last otherwise.
+            // The start, or an exact multiple of the span when looping, lands on zero and returns
+            // the first key.
             if ( timeInMilli == 0 )
 			{
-				if ( loop )
-				{
-                    return keyframesValue[ 0 ].Transform;
-				}
-				else
-				{
-                    return keyframesValue[ keyframesValue.Count - 1 ].Transform;
-				}
+                return keyframesValue[ 0 ].Transform;
 			}
 			// キーフレームからトランスフォームを求める
 			int minIndex = 0;

@@ -44,7 +44,7 @@ namespace Abi_2_Library.InstancedModelProcessor
 
             // Past the 16-bit range the combined buffer needs 32-bit indices, which the caller
             // must explicitly allow.
-            if (size >= 0xFFFF)
+            if (size > 0xFFFF)
             {
                 if (!allow32bitIndex)
                 {
@@ -74,7 +74,7 @@ namespace Abi_2_Library.InstancedModelProcessor
                 var index = 0;
                 for (int i = 0; i < maxInstances; i++)
                 {
-                    // size is below 0xFFFF here, so the offset itself fits in a ushort.
+                    // size is at most 0xFFFF here, so the offset itself fits in a ushort.
                     var spaceOffset = (ushort)(i * indexNum);
                     for (int j = 0; j < buf.Length; j++)
                     {

@@ -205,7 +205,12 @@ namespace Abi_2_Library.Media
         {
             if (song == null) { throw new ArgumentNullException("song"); }
 
-            // Clears the previous song and its bank before loading the new one.
+            // Stops the previous song, so its backing sound stops too, and clears it and its bank
+            // before loading the new one.
+            if (this.activesong != null && !this.IsError)
+            {
+                XNAMediaPlayer.Stop();
+            }
             Reset();
 
             //情報を取得
