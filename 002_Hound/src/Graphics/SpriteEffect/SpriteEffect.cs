@@ -71,8 +71,8 @@ namespace Hound.Graphics.SpriteEffect
                 }
 
                 float time = sequence.Items[sequence.Items.Length - 1].Time;
-                // A looping sequence takes timer modulo the length; a length of 0 gives NaN, which matches
-                // no item and returns the first.
+                // A looping sequence takes timer modulo the length; a length of 0 gives NaN, which
+                // matches no item and returns the first.
                 float t = sequence.Loop ? timer % time : timer;
 
                 if (timer > time && sequence.Loop == false)
