@@ -30,8 +30,9 @@ namespace Tests
                 Xnb.Write(game.ContentRoot, "text/" + lang, x => x.Obj<LocalizedTextTypeReader>(y =>
                 {
                     y.W.Write("fonts/" + lang);
-                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(4); z.Str("lang").Str(lang).Str("msg").Str("aaa <b>bbb ccc</b> ddd");
-                        z.Str("tagged").Str("<c>aaa bbb</c> ccc ddd").Str("spaced").Str("aaa bbbbb ccc"); });
+                    y.Obj(typeof(DictionaryReader<string, string>), z => { z.W.Write(5); z.Str("lang").Str(lang).Str("msg").Str("aaa <b>bbb ccc</b> ddd");
+                        z.Str("tagged").Str("<c>aaa bbb</c> ccc ddd").Str("spaced").Str("aaa bbbbb ccc")
+                        .Str("escaped").Str("a\\<b ccc <b>ddd</b> eee"); });
                 }));
                 Xnb.Write(game.ContentRoot, "fonts/" + lang, x => x.Font(typeof(SpriteFontExTypeReader), Characters, lang == "en" ? 12 : 16, 0, '?'));
             }
@@ -86,17 +87,22 @@ namespace Tests
                 manager.AddTask(scene);
                 game.Frame(2);
 
-                SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
-                batch.Begin();
-                scene.Draw(new GameTime(), batch);
-                batch.End();
-                string[] lines = batch.Drawn.GroupBy(d => d.Position.Y)
-                    .Select(g => new string(g.Select(d => Characters[d.Source.Value.X / 8]).ToArray())).ToArray();
                 // Wrapped at the box's width between words; the markup takes no room and is not drawn, and the bold
                 // run is closed and reopened across the break.
-                Assert.Equal(new[] { "aaa bbb", "ccc ddd" }, lines);
+                Assert.Equal(new[] { "aaa bbb", "ccc ddd" }, Drawn(game, scene));
                 Assert.Equal(new[] { "aaa <b>bbb</b>", "<b>ccc</b> ddd" }, Lines(scene.Adapters["msg"]));
             }
+        }
+
+        // The characters the scene draws, a string per line.
+        private static string[] Drawn(TestGame game, UISceneAdapter scene)
+        {
+            SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
+            batch.Begin();
+            scene.Draw(new GameTime(), batch);
+            batch.End();
+            return batch.Drawn.GroupBy(d => d.Position.Y)
+                .Select(g => new string(g.Select(d => Characters[d.Source.Value.X / 8]).ToArray())).ToArray();
         }
 
         private static string[] Lines(UINodeAdapter text)
@@ -115,6 +121,16 @@ namespace Tests
                 data.TextList = Load(game, "en-US");
                 // A closing tag just before the space dropped at a break ends the first line.
                 Assert.Equal("<c>aaa bbb</c>", Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"])[0]);
+
+                // An escaped '<' keeps its backslash for the font, and the tags after it stay in place.
+                data = TextScene(game, "escaped");
+                data.TextList = Load(game, "en-US");
+                UISceneAdapter scene = new UISceneAdapter(data.Scenes["s"]);
+                // The scene hands its scale to its nodes from its second update on.
+                scene.Update(new GameTime());
+                scene.Update(new GameTime());
+                Assert.Equal(new[] { "a<b ccc", "ddd eee" }, Drawn(game, scene));
+                Assert.Equal("<b>ddd</b> eee", Lines(scene.Adapters["msg"])[1]);
 
                 // The look-ahead counts the spacing before the rest of a word, so the word moves down whole.
                 data = TextScene(game, "spaced", 105);

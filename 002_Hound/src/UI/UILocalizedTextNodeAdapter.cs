@@ -66,12 +66,12 @@ namespace Hound.UI
                 bool escape = false;
                 for (int i = 0; i < text.Length; i++)
                 {
-                    // A backslash is skipped and makes the next character literal. The skipped
-                    // backslash is not added to removeIndex, so tag indexes after it are not
-                    // shifted.
+                    // A backslash stays in the line for the font and makes the next character
+                    // literal. It counts in the tag indexes, as in the unwrapped text.
                     if (escape == false && text[i] == '\\')
                     {
                         escape = true;
+                        builder.Append(text[i]);
                         continue;
                     }
 
