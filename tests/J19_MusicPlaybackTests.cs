@@ -72,8 +72,10 @@ namespace Tests
                 Assert.False(cue.IsPaused);
 
                 player.SetVolume(0, 0.5f);
+                player.SetVolume(1, 0.75f);
                 player.SetVolume(2, 0.25f);
-                Assert.Equal(0.5f, player.GetVolume(1));
+                Assert.Equal(0.5f, player.GetVolume(0));
+                Assert.Equal(0.75f, player.GetVolume(1));
                 Assert.Equal(0.25f, player.GetVolume(2));
                 Assert.Equal(0.25f, cue.GetVariable("Volume2"));
 
@@ -135,6 +137,11 @@ namespace Tests
                 Assert.False(first.IsPlaying);
                 Assert.True(Backing(audio, "second_sound").IsPlaying);
                 Assert.Equal(MediaState.Playing, player.State);
+
+                // A library song has no backing sound, so its track volumes name none.
+                Microsoft.Xna.Framework.Media.MediaLibrary.AddSong("Library", TimeSpan.FromMinutes(1));
+                player.Load(player.FindSongs(FindTargetType.Extention)["Library"]);
+                Assert.Throws<ArgumentNullException>(() => player.GetVolume(2));
                 XnaPlayer.Stop();
             }
         }

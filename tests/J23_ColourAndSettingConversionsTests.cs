@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Abi_2_Library.Graphics;
 using Abi_2_Library.Utility;
 using Microsoft.Xna.Framework;
@@ -60,6 +61,21 @@ namespace Tests
             Assert.Equal(new Vector2(1.5f, 0f), StringConverter.ToVector2("1.5"));
             Assert.Equal(Vector3.Zero, StringConverter.ToVector3(null));
             Assert.Throws<FormatException>(() => StringConverter.ToRect(""));
+
+            // Decimals read with a point where the culture writes a comma.
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                Assert.Equal(new Vector2(1.5f, 2f), StringConverter.ToVector2("1.5,2"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
     }
 }

@@ -99,18 +99,20 @@ namespace Abi_2_Library.Media
             IsError = false;
             basesong = null;
             activesong = null;
+            activesound = null;
             IsError = false;
             State = MediaState.Stopped;
             XNAMediaPlayer.IsRepeating = false;
             XNAMediaPlayer.IsMuted = false;
             XNAMediaPlayer.IsShuffled = false;
-            XNAMediaPlayer.IsVisualizationEnabled = true;
+            XNAMediaPlayer.IsVisualizationEnabled = isvisualizationenable;
         }
 
         protected override void Dispose(bool disposing)
         {
             Reset();
             XNAMediaPlayer.MediaStateChanged -= ExtMediaPlayer_MediaStateChanged;
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -307,8 +309,8 @@ namespace Abi_2_Library.Media
             if (activesong == null) { throw new InvalidOperationException("曲データが読み込まれていません。"); }
             if (this.IsError) { throw new InvalidOperationException("回復不可能なエラーが発生した為実行できません。"); }
 
-            //トラックが0・1の時はメインボリュームを取得
-            if (track <= 1)
+            //トラックが0の時はメインボリュームを取得
+            if (track == 0)
             {
                 return XNAMediaPlayer.Volume;
             }
@@ -362,8 +364,6 @@ namespace Abi_2_Library.Media
 
             Microsoft.Xna.Framework.Media.MediaLibrary lib = new Microsoft.Xna.Framework.Media.MediaLibrary();
             Microsoft.Xna.Framework.Media.SongCollection songs = lib.Songs;
-            // The song collection is kept and used after the library is disposed.
-            lib.Dispose();
 
             Song_Ext song;
 
@@ -372,6 +372,8 @@ namespace Abi_2_Library.Media
                 song = new Song_Ext(s);
                 outputlist.Add(song);
             }
+            // The library is disposed once its songs are read.
+            lib.Dispose();
         }
 
         public override void Update(Microsoft.Xna.Framework.GameTime gameTime)

@@ -130,9 +130,8 @@ namespace Abi_2_Library.Utility
                 }
                 for (int i = 0; i < validElem; i++)
                 {
-                    // float.Parse follows the current culture, so the decimal separator depends on
-                    // the machine's locale.
-                    ret[i] = float.Parse(buf[i]);
+                    // Setting text always uses a decimal point, whatever the machine's locale.
+                    ret[i] = float.Parse(buf[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             return ret;

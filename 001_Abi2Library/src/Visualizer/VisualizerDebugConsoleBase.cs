@@ -86,8 +86,7 @@ namespace Abi_2_Library.Visualizer
         // モード情報を追加
         public void AddDebugMode(int debugMode, string longName, string shortName, DebugModeFunc func)
         {
-            // Modes are kept in the order they are added; debugMode is also used as an index into
-            // this list.
+            // Modes are kept in the order they are added.
             DebugModeInfo info;
             info.DebugMode = debugMode;
             info.LongName = longName;
@@ -103,9 +102,12 @@ namespace Abi_2_Library.Visualizer
             // 引数なし
             if (arguments.Count == 0)
             {
-                // Uses the current mode number as the list index, so modes must be added in order
-                // starting from 0, or this fails.
-                host.Echo("dm : " + debugModeInfos[debugMode].LongName);
+                // Echoes the mode whose number is the current one, whatever order modes were
+                // added in; nothing when none has it.
+                foreach (DebugModeInfo info in debugModeInfos)
+                {
+                    if (info.DebugMode == debugMode) host.Echo("dm : " + info.LongName);
+                }
             }
 
             char[] delimiter = { ':' };
