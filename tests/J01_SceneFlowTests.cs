@@ -120,5 +120,27 @@ namespace Tests
                 Assert.Throws<InvalidOperationException>(() => a.RemoveChildScene(child));
             }
         }
+
+        [Fact]
+        public void AChildMayAddASiblingThatStartsDisabled()
+        {
+            using (TestGame game = new TestGame())
+            {
+                List<string> log = new List<string>();
+                SceneManager manager = new SceneManager(game);
+                game.Components.Add(manager);
+                game.Start();
+                LogScene a = new LogScene(manager, "a", log), first = new LogScene(manager, "first", log), second = new LogScene(manager, "second", log);
+                a.OnInit = () => a.AddChildScene(first);
+                first.OnUpdate = () => a.AddChildScene(second, false, false);
+                manager.ChangeScene(a);
+                FrameUntilLoaded(game, manager);
+                game.Frame();
+                FrameUntilLoaded(game, manager);
+                Assert.Equal(new[] { first, second }, a.SubScenes);
+                Assert.False(second.IsEnable);
+                Assert.DoesNotContain("second.update", Frame(game, log));
+            }
+        }
     }
 }

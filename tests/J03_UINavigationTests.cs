@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Hound.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -52,6 +53,18 @@ namespace Tests
             return game.Content.Load<UIData>("ui/menu");
         }
 
+        /// <summary>A screen that opens another on its first update.</summary>
+        private class Opener : UISceneAdapter
+        {
+            public UISceneAdapter Next;
+            public Opener(NodeData data) : base(data) { }
+            public override void Update(GameTime gametime)
+            {
+                base.Update(gametime);
+                if (Next != null) { UIManager.AddTask(Next); Next = null; }
+            }
+        }
+
         [Fact]
         public void J03_UINavigationAndButtons()
         {
@@ -95,6 +108,48 @@ namespace Tests
                 Assert.False(menu.IsEnable);
                 Assert.True(next.IsEnable);
                 Assert.True(next.IsInit);
+            }
+        }
+
+        [Fact]
+        public void DisabledButtonsTakeNoPushDisabledCyclesEndAndNewScreensMayOpenOthers()
+        {
+            using (TestGame game = new TestGame())
+            {
+                UIManager manager = new UIManager(game);
+                game.Components.Add(manager);
+                game.Start();
+                UIData data = Menu(game);
+                UISceneAdapter menu = new UISceneAdapter(data.Scenes["menu"]);
+                manager.AddTask(menu);
+                game.Press();
+
+                // A focused button disabled under the pad passes focus on and takes no push.
+                UIButtonNodeAdapter first = (UIButtonNodeAdapter)menu.Adapters["first"];
+                int pushes = 0;
+                first.PushEvent += (object sender, ref UIPushEventArg arg) => pushes++;
+                first.Enable = false;
+                game.Press(Buttons.A);
+                Assert.Equal(0, pushes);
+                Assert.Same(menu.Adapters["third"], menu.Focus);
+
+                // Down links that loop through disabled nodes only leave the focus where it was.
+                menu.Adapters["third"].NodeData.NaviDown = "second";
+                menu.Adapters["third"].Enable = false;
+                Assert.True(Task.Run(() => menu.ChangeFocus("second", UINaviType.Down)).Wait(5000));
+                Assert.Same(menu.Adapters["third"], menu.Focus);
+
+                // A screen opened into a slot before its opener's first updates as a new screen, and may open another then.
+                Opener a = new Opener(data.Scenes["next"]), b = new Opener(data.Scenes["next"]);
+                UISceneAdapter c = new UISceneAdapter(data.Scenes["next"]);
+                manager.AddTask(a);
+                game.Frame();
+                menu.IsEnable = false;
+                a.Next = b;
+                b.Next = c;
+                game.Frame(2);
+                Assert.True(b.IsInit);
+                Assert.True(c.IsInit);
             }
         }
     }

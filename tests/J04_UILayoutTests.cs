@@ -53,6 +53,19 @@ namespace Tests
                     new UiNode { Name = "eased", Type = NodeType.Text, TimeLine = "ease", Text = "a", Fields = x => x.Col(Color.White) },
                 },
             });
+            file.Scenes.Add(new UiNode
+            {
+                Name = "odd",
+                Children = new[]
+                {
+                    new UiNode { Name = "lost", Type = NodeType.Image, Fields = x => x.Str("none").Enum(ImgeFillType.Fit).Bool(false).Bool(false).Rect(0, 0, 8, 8) },
+                    new UiNode { Name = "lostnine", Type = NodeType.NineGrid, Fields = x => x.Str("none").Int(1).Int(1).Int(1).Int(1).Bool(false) },
+                    new UiNode { Name = "list", Type = NodeType.List, Children = new[] { new UiNode { Name = "box", Type = NodeType.SelectBox } } },
+                    new UiNode { Name = "scroll", Type = NodeType.ScrollBar },
+                    new UiNode { Name = "end", Type = NodeType.ScrollEnd },
+                    new UiNode { Name = "wide", Type = NodeType.Counter, Value = 12345, Fields = x => x.Obj<Microsoft.Xna.Framework.Content.ByteReader>(o => o.W.Write((byte)3)).Bool(false).Str("digits") },
+                },
+            });
             file.Write(game.ContentRoot, "ui/layout");
             Xnb.Write(game.ContentRoot, "ui/font", x => x.Font(typeof(SpriteFontExTypeReader), "a", 12, 0, null));
             UIData data = game.Content.Load<UIData>("ui/layout");
@@ -114,6 +127,29 @@ namespace Tests
                 bar.Value = 75;
                 game.Frame();
                 Assert.Equal(75, fill.DstRect.Width);
+            }
+        }
+
+        [Fact]
+        public void NodesWithoutPartsOrAnAdapterOfTheirOwnRunAndWideCountersShowNines()
+        {
+            using (TestGame game = new TestGame())
+            {
+                UIManager manager = new UIManager(game);
+                game.Components.Add(manager);
+                game.Start();
+                UISceneAdapter scene = new UISceneAdapter(Layout(game).Scenes["odd"]);
+                Assert.IsType<UINodeAdapter>(scene.Adapters["box"]);
+                manager.AddTask(scene);
+                game.Frame();
+
+                SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
+                batch.Begin();
+                scene.Draw(new GameTime(), batch);
+                batch.End();
+                // Only the counter draws: 12345 in three digits shows as 999.
+                Assert.Equal(3, batch.Drawn.Count);
+                Assert.All(batch.Drawn, d => Assert.Equal(new Rectangle(72, 0, 8, 12), d.Source));
             }
         }
     }

@@ -53,13 +53,13 @@ namespace Tests
         }
 
         // A scene of one localized text node, 75 wide unless given, showing text id.
-        private static UIData TextScene(TestGame game, string id, float width = 75)
+        private static UIData TextScene(TestGame game, string id, float width = 75, UIColumnArrangementType column = UIColumnArrangementType.None)
         {
             UiFile file = new UiFile();
             file.Scenes.Add(new UiNode { Name = "s", Children = new[]
             {
                 new UiNode { Name = "msg", Type = NodeType.LocalizedText, Text = id,
-                    Fields = x => x.Col(Color.White).Vec2(width, 40).Enum(UIRowArrangementType.None).Enum(UIColumnArrangementType.None) },
+                    Fields = x => x.Col(Color.White).Vec2(width, 40).Enum(UIRowArrangementType.None).Enum(column) },
             } });
             file.Write(game.ContentRoot, "ui/" + id);
             return game.Content.Load<UIData>("ui/" + id);
@@ -119,8 +119,8 @@ namespace Tests
                 WriteTexts(game);
                 UIData data = TextScene(game, "tagged");
                 data.TextList = Load(game, "en-US");
-                // A closing tag just before the space dropped at a break ends the first line.
-                Assert.Equal("<c>aaa bbb</c>", Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"])[0]);
+                // A closing tag just before the space dropped at a break ends the first line, and the next has no tag.
+                Assert.Equal(new[] { "<c>aaa bbb</c>", "ccc ddd" }, Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"]));
 
                 // An escaped '<' keeps its backslash for the font, and the tags after it stay in place.
                 data = TextScene(game, "escaped");
@@ -130,13 +130,26 @@ namespace Tests
                 scene.Update(new GameTime());
                 scene.Update(new GameTime());
                 Assert.Equal(new[] { "a<b ccc", "ddd eee" }, Drawn(game, scene));
-                Assert.Equal("<b>ddd</b> eee", Lines(scene.Adapters["msg"])[1]);
+                Assert.Equal(new[] { "a\\<b ccc", "<b>ddd</b> eee" }, Lines(scene.Adapters["msg"]));
 
                 // The look-ahead counts the spacing before the rest of a word, so the word moves down whole.
                 data = TextScene(game, "spaced", 105);
                 data.TextList = Load(game, "en-US");
                 data.TextList.Font.Spacing = 2;
                 Assert.Equal(new[] { "aaa ", "bbbbb ", "ccc" }, Lines(new UISceneAdapter(data.Scenes["s"]).Adapters["msg"]));
+
+                // A vertically centred line has its middle at the middle of the 40 high box; the test font's glyphs
+                // start 2 below the line's top.
+                data = TextScene(game, "lang", 75, UIColumnArrangementType.Center);
+                data.TextList = Load(game, "en-US");
+                scene = new UISceneAdapter(data.Scenes["s"]);
+                scene.Update(new GameTime());
+                scene.Update(new GameTime());
+                SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
+                batch.Begin();
+                scene.Draw(new GameTime(), batch);
+                batch.End();
+                Assert.Equal(20f - data.TextList.Font.MeasureString("en").Y / 2 + 2, batch.Drawn[0].Position.Y);
             }
         }
 

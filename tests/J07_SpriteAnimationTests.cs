@@ -138,6 +138,14 @@ namespace Tests
                 game.Frame();
                 Assert.Equal(25, root.Time);
                 Assert.Equal(15.625f, root.AbsoluteCommand.Position.X, 3);
+
+                // A JumpAndStop to a Play frame holds the node there.
+                root.AddNamedFrame(new NamedFrame { Name = "start", Time = 0, Type = NamedFrameType.Play });
+                root.AddNamedFrame(new NamedFrame { Name = "back", Time = 40, Type = NamedFrameType.JumpAndStop, JumpFrame = "start" });
+                root.IsPlay = true;
+                game.Frame(3);
+                Assert.False(root.IsPlay);
+                Assert.Equal(0, root.Time);
             }
         }
     }

@@ -73,14 +73,28 @@ namespace Tests
             }
         }
 
+        /// <summary>A child that counts its updates and draws.</summary>
+        private class Counted : Hound.Utility.HierarchicalDrawableComponent
+        {
+            public int Updates, Draws;
+            public Counted(Game game) : base(game) { }
+            public override void Update(GameTime gameTime) { Updates++; }
+            public override void Draw(GameTime gameTime) { Draws++; }
+        }
+
         [Fact]
-        public void SelectingWithNoEntriesThrows()
+        public void SelectingWithNoEntriesDoesNothingAndChildrenUpdateAndDrawOnce()
         {
             using (TestGame game = new TestGame())
             {
-                Menu(game);
+                DebugMenu menu = Menu(game);
+                Counted child = new Counted(game);
+                menu.Components.Add(child);
                 game.Press();
-                Assert.Throws<InvalidOperationException>(() => game.Press(Buttons.A));
+                game.Press(Buttons.A);
+                Assert.Throws<InvalidOperationException>(() => menu.OnSelectEntry(0));
+                Assert.Equal(2, child.Updates);
+                Assert.Equal(2, child.Draws);
             }
         }
     }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Hound.Utility;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -11,10 +13,11 @@ namespace Tests
         {
             private readonly List<string> log;
             private readonly string name;
+            public Action OnInit, OnUpdate;
             public Logged(Game game, string name, List<string> log) : base(game) { this.name = name; this.log = log; }
-            public override void Initialize() { log.Add(name + ".init"); base.Initialize(); }
+            public override void Initialize() { log.Add(name + ".init"); if (OnInit != null) OnInit(); base.Initialize(); }
             protected override void LoadContent() { log.Add(name + ".load"); }
-            public override void Update(GameTime gameTime) { log.Add(name + ".update"); base.Update(gameTime); }
+            public override void Update(GameTime gameTime) { log.Add(name + ".update"); if (OnUpdate != null) OnUpdate(); base.Update(gameTime); }
             public override void Draw(GameTime gameTime) { log.Add(name + ".draw"); base.Draw(gameTime); }
         }
 
@@ -52,6 +55,27 @@ namespace Tests
 
                 parent.Dispose();
                 Assert.DoesNotContain(parent, game.Components);
+            }
+        }
+
+        [Fact]
+        public void ChildrenMayAddAndRemoveComponentsWhileTheyInitializeAndUpdate()
+        {
+            using (TestGame game = new TestGame())
+            {
+                List<string> log = new List<string>();
+                Logged parent = new Logged(game, "p", log), adder = new Logged(game, "adder", log), leaver = new Logged(game, "leaver", log);
+                adder.OnInit = () => parent.Components.Add(new Logged(game, "late", log));
+                leaver.OnUpdate = () => parent.Components.Remove(leaver);
+                parent.Components.Add(adder);
+                parent.Components.Add(leaver);
+                game.Components.Add(parent);
+                game.Start();
+                Assert.Equal(1, log.Count(l => l == "late.init"));
+
+                game.Frame(2);
+                Assert.Equal(1, log.Count(l => l == "leaver.update"));
+                Assert.Equal(2, log.Count(l => l == "late.update"));
             }
         }
 

@@ -33,6 +33,12 @@ namespace Tests
                 game.Frame();
                 Assert.Equal(2, states.State);
                 Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 2 }, ran);
+
+                // A timed change to the running state ends at once, so the next change goes through.
+                states.ChangeState(2, 50);
+                game.Frame();
+                states.ChangeState(1, 0);
+                Assert.Equal(1, states.State);
             }
         }
 

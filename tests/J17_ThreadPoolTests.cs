@@ -38,6 +38,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AJobOutlastingStopFinishesOnItsWorker()
+        {
+            using (TestGame game = new TestGame())
+            {
+                ThreadPool pool = new ThreadPool(game, 1);
+                ManualResetEventSlim done = new ManualResetEventSlim();
+                pool.AddQueue(t => { Thread.Sleep(1200); done.Set(); });
+                pool.Start(new GameTime(), false);
+                // Stop gives up waiting after a second; the worker then ends on its own.
+                pool.Stop();
+                Assert.True(done.Wait(5000));
+                Thread.Sleep(200);
+                pool.Dispose();
+            }
+        }
+
+        [Fact]
         public void PoolLimits()
         {
             using (TestGame game = new TestGame())

@@ -211,6 +211,8 @@ namespace Hound.Audio
         public void RemoveSoundBank(string name)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentNullException("name");
+            SoundBank soundbank;
+            if (soundBanks.TryGetValue(name, out soundbank)) soundbank.Dispose();
             soundBanks.Remove(name);
         }
         /// <summary>
@@ -244,6 +246,8 @@ namespace Hound.Audio
         public void RemoveWaveBank(string name)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentNullException("name");
+            WaveBank wavebank;
+            if (waveBanks.TryGetValue(name, out wavebank)) wavebank.Dispose();
             waveBanks.Remove(name);
         }
         /// <summary>
@@ -325,6 +329,7 @@ namespace Hound.Audio
             if (cuelist.TryGetValue(name, out temp))
             {
                 if(temp.IsPlaying) temp.Stop(AudioStopOptions.Immediate);
+                temp.Dispose();
                 cuelist.Remove(name);
             }
 
@@ -395,6 +400,7 @@ namespace Hound.Audio
             if (cuelist.TryGetValue(name, out cue) && cue.IsPlaying)
             {
                 cue.Stop(AudioStopOptions.Immediate);
+                cue.Dispose();
                 cuelist.Remove(name);
             }
         }

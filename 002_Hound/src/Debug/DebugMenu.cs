@@ -111,7 +111,6 @@ namespace Hound.Debug
         /// <param name="entryIndex">Index of the selected entry.</param>
         public virtual void OnSelectEntry(int entryIndex)
         {
-            // With no entries, pressing A or Start reaches this check with index 0 and throws.
             if ((entryIndex < 0) || (Entries.Count <= entryIndex)) throw new InvalidOperationException("指定されたインデックスは無効です。");
             Entries[entryIndex].OnSelectEntry();
         }
@@ -155,7 +154,8 @@ namespace Hound.Debug
                 }
                 else if (padtrigger[pcount].IsPress(Buttons.A) || padtrigger[pcount].IsPress(Buttons.Start))
                 {
-                    OnSelectEntry(selectedEntry);
+                    // With no entries there is nothing to select.
+                    if (Entries.Count > 0) { OnSelectEntry(selectedEntry); }
                     break;
                 }
 
@@ -204,7 +204,7 @@ namespace Hound.Debug
                 SpriteBatch.DrawString(Font, Title, titlePosition, titleColor, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
             }
             SpriteBatch.End();
-            base.Update(gameTime);
+            base.Draw(gameTime);
         }
         #endregion
     }

@@ -173,7 +173,7 @@ namespace Hound.Graphics
 
             for (int i = 0; i != mgflv; ++i)
             {
-                m_pEDR[i].Dispose();
+                if (m_pEDR[i] != null) { m_pEDR[i].Dispose(); }
                 m_pEDR[i] = null;
             }
 

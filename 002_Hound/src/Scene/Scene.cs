@@ -209,7 +209,8 @@ namespace Hound.Scene
 			if (this.IsEnable)
 			{
 				this.Update(gametime);
-				foreach (var scene in this.subscenes)
+				// A copy, since a child's update may add a scene to this list.
+				foreach (var scene in this.subscenes.ToArray())
 				{
 					scene.InternalUpdate(gametime);
 				}
@@ -245,6 +246,8 @@ namespace Hound.Scene
 
 		private void UpdateState()
 		{
+			// An exiting scene stays exiting.
+			if (this.state >= SceneState.Exiting) { return; }
 			if (this.isEnable)
 			{
 				this.state = SceneState.Enable;
@@ -282,10 +285,11 @@ namespace Hound.Scene
 			this.subscenes.Add(childscene);
 			this.needChecklist = true;
 			// This sets a manager-wide flag on every add, not a per-child one. The enable argument
-			// is not used.
+			// sets a new child's initial state.
 			this.SceneManager.IsBackgroundLoad=backgroundload;
 			if (childscene.state == SceneState.Uninitialized)
 			{
+				childscene.isEnable = enable;
 				childscene.Parent = this;
 				this.SceneManager.AddSceneInitializeQueue(childscene.InternalInitialize);
 			}

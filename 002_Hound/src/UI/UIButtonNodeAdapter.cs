@@ -82,10 +82,10 @@ namespace Hound.UI
 					}
                         if (Enable == false)
                         {
-                            // A disabled button passes focus downward, but still goes on to read
-                            // input below.
+                            // A disabled button passes focus downward and reads no input.
                             Root.ChangeFocus(NodeData.NaviDown, UINaviType.Down);
                             SetNamedFrame("Disable");
+                            break;
                         }
 
                     // キー設定で入力がされているか 

@@ -109,6 +109,8 @@ namespace Hound.UI
             bool zeroadd = node.ZeroSet;
             // tmp becomes 10^(Digit-1); e.g. Digit 4 gives 1000. Digit 10 or more overflows int.
             for (int i = 0; i < node.Digit - 1; i++) { tmp *= 10; }
+            // A value wider than Digit shows as all nines; e.g. 12345 with Digit 4 gives 9999.
+            if (v >= tmp * 10L) { v = tmp * 10L - 1; }
 
             // 指定ケタ数
             for (int i = 0; i < node.Digit; i++)
@@ -118,8 +120,6 @@ namespace Hound.UI
                 {
                     v = 0;
                 }
-                // Values with more digits than Digit give d above 9 at the first place and index
-                // past the array; e.g. 12345 with Digit 4 gives d = 12.
                 long d = v / tmp;
                 PartsData parts = NumberParts[d];
 

@@ -96,7 +96,7 @@ namespace Hound.UI
                 // Previous timer value is kept before advancing, so frame checks can see the
                 // interval just crossed.
                 OldTimer = Timer;
-                Timer += gametime.ElapsedGameTime.Milliseconds;
+                Timer += (int)gametime.ElapsedGameTime.TotalMilliseconds;
             }
             // Runs after the timer advance, so named frames react to the new time.
             base.UpdateNamedFrame();

@@ -63,8 +63,8 @@ namespace Hound.UI
 
             if (partsstr != null)
             {
-                // An unknown or null parts name leaves partsdata null; Draw then skips the image,
-                // but Update dereferences it.
+                // An unknown or null parts name leaves partsdata null; Update then computes no
+                // rectangles and Draw skips the image.
                 if (image.UIData.Parts.ContainsKey(partsstr))
                 { partsdata = image.UIData.Parts[partsstr]; }
             }
@@ -98,6 +98,8 @@ namespace Hound.UI
             if(node.FlipVertically) { flip = SpriteEffects.FlipVertically; }
             else
             { flip = SpriteEffects.None; }
+
+            if (partsdata == null) { return; }
 
             // フィルの指示を参照
             if (node.Fill == ImgeFillType.Fit)

@@ -226,9 +226,9 @@ namespace Hound.UI
                             d.Tag = text.Substring(start, offset);
                             d.PairIndex = -1;
 
-                            // A closing tag, "</name ...>", searches backward for a tag whose
-                            // first word matches. It links both entries through PairIndex. An
-                            // unmatched closer keeps -1.
+                            // A closing tag, "</name ...>", searches backward for a tag not yet
+                            // paired whose first word matches. It links both entries through
+                            // PairIndex. An unmatched closer keeps -1.
                             if(d.Tag[1] == '/')
                             {
                                 // ペアタグの位置を検出
@@ -236,7 +236,7 @@ namespace Hound.UI
                                 string str = d.Tag.Substring(2).Split(delimiter)[0];
                                 for (int j = info.Count - 1; j >= 0; j--)
                                 { 
-                                    if (str == info[j].Tag.Substring(1).Split(delimiter)[0])
+                                    if (info[j].PairIndex == -1 && str == info[j].Tag.Substring(1).Split(delimiter)[0])
                                     {
                                         var c = info[j];
                                         c.PairIndex = info.Count;
@@ -318,9 +318,12 @@ namespace Hound.UI
 
                 for (int j = info.Count - 1; j >= 0; j--)
                 {
-                    if (info[j].Index <= end)
+                    // A tag at a break goes on one line only: a closer ends the earlier line, any
+                    // other tag starts the later one.
+                    bool closer = info[j].Tag[1] == '/';
+                    if (info[j].Index < end || info[j].Index == end && (closer || i == TextList.Count - 1))
                     { 
-                        if (index <= info[j].Index)
+                        if (index < info[j].Index || index == info[j].Index && (!closer || i == 0))
                         {
                             builder.Insert(info[j].Index - index, info[j].Tag);
 
@@ -462,7 +465,7 @@ namespace Hound.UI
                     switch (data.ColumnArrangement)
                     {
                         case UIColumnArrangementType.Center:
-                            position.Y += (data.Size.Y / 2.0f) - (size.Y / 2.0f); 
+                            position.Y += data.Size.Y / 2.0f; 
                             origin.Y = size.Y / 2.0f;
                             break;
                         case UIColumnArrangementType.Buttom:

@@ -149,7 +149,9 @@ namespace Hound.UI
 
 				if (addUpdate.Count > 0)
 				{
-					foreach (var a in addUpdate)
+					// A copy, since a screen's first update may add another screen; that one is
+					// updated from Drawlist from the next frame on.
+					foreach (var a in addUpdate.ToArray())
 					{
 						// A screen added since the last frame gets input and an update in this
 						// same frame.

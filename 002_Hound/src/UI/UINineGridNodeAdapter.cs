@@ -40,7 +40,7 @@ namespace Hound.UI
             string label = data.Parts;
                 
             // A node without a parts label is rejected. A label not found in UIData.Parts leaves
-            // partsdata null, so Draw skips the node but Update would dereference null.
+            // partsdata null, so Update computes no rectangles and Draw skips the node.
             if (label == null)
             {
                 throw new Exception("シーン(" + node.Name + ")" + "に指定しているパーツが見つかりません。");
@@ -64,6 +64,7 @@ namespace Hound.UI
 			var data = (NineGridNode) NodeData;
 
 			var parts = PartsData;
+			if (parts == null) { return; }
 			var  boundsWidth = parts.CutRectangle.Width;
 			var  boundsHeight = parts.CutRectangle.Height;
 			var  boundsX = parts.CutRectangle.X;

@@ -462,10 +462,11 @@ namespace Hound.UI
 
                 case UIEventType.OnEnable:
                     {
-                        // If the Focus frame is missing or already active, the node falls back to
-                        // Normal, even when it holds focus.
-                        if (Root.Focus == this && this.SetNamedFrame("Focus"))
+                        // A focused node takes its Focus frame, or keeps it when already active; if
+                        // the frame is missing, the node falls back to Normal.
+                        if (Root.Focus == this && this.GetNamedFrame("Focus") != null)
                         {
+                            this.SetNamedFrame("Focus");
                             this.State = UIStateType.Focus;
                         }
                         else
@@ -607,9 +608,9 @@ namespace Hound.UI
 
             if(key.UseAlpha == true)
             {              
-                // Sets white with alpha, dropping any RGB tint. UseColor below then overrides this
+                // Keeps the node's colour with the key's alpha. UseColor below then overrides this
                 // entirely.
-                this.DrawColor = new Color(255,255,255,(byte)((float)255 * key.Alpha));
+                this.DrawColor = new Color(this.Color.R, this.Color.G, this.Color.B, (byte)((float)255 * key.Alpha));
             }
 
             if (key.UseColor == true)
@@ -651,8 +652,8 @@ namespace Hound.UI
                 }              
             }
 
-            // Runs after the step above and overwrites it whenever key1 uses Enable.
-            if (key1.UseEnable == true && this.Root.GetType() == (typeof(UISceneAdapter)))
+            // When only key1 uses Enable, its value holds for the whole segment.
+            if (key1.UseEnable == true && key2.UseEnable == false && this.Root.GetType() == (typeof(UISceneAdapter)))
             {
                 UISceneAdapter scene = (UISceneAdapter)this.Root;
                 scene.IsEnable = key1.Enable;

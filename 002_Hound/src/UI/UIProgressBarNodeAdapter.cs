@@ -32,14 +32,14 @@ namespace Hound.UI
 			var data = (ProgressBarNode) NodeData;
 
 			InternalUpdate (gametime);
-			InternalTimer += gametime.ElapsedGameTime.Milliseconds;
+			InternalTimer += (int)gametime.ElapsedGameTime.TotalMilliseconds;
 			
 			if (data.MaxBlink) {
 				// At 100 or more, Timer advances with elapsed milliseconds to animate the blink.
 				// Below 100, Timer follows Value.
 				if (Value >= 100) {
 					OldTimer = Timer;
-					Timer += gametime.ElapsedGameTime.Milliseconds;
+					Timer += (int)gametime.ElapsedGameTime.TotalMilliseconds;
 					SetNamedFrame (MaxBlink);
 				}
 					else {

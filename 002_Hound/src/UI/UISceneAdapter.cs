@@ -220,10 +220,11 @@ namespace Hound.UI
                     case NodeType.ProgressBar:        NodeAdapters[node.Index] = new UIProgressBarNodeAdapter(node); break;
                     case NodeType.Cursor:             NodeAdapters[node.Index] = new UICursorNodeAdapter(node); break;
 
-                    case NodeType.List:               break;
-                    case NodeType.SelectBox:          break;
-                    case NodeType.ScrollBar:          break;
-                    case NodeType.ScrollEnd:          break;
+                    // These types have no adapter of their own and take the plain one.
+                    case NodeType.List:
+                    case NodeType.SelectBox:
+                    case NodeType.ScrollBar:
+                    case NodeType.ScrollEnd:
 
                     default:            NodeAdapters[node.Index] = new UINodeAdapter(node); break;
                 }
@@ -292,9 +293,8 @@ namespace Hound.UI
             if (IsPlay)
             {
                 OldTimer = Timer;
-                // Only the Milliseconds component is added (0-999), so a single frame longer than
-                // one second loses its whole seconds; e.g. 1.2 s adds 200.
-                Timer += gametime.ElapsedGameTime.Milliseconds;
+                // Whole milliseconds; e.g. 1.2 s adds 1200.
+                Timer += (int)gametime.ElapsedGameTime.TotalMilliseconds;
             }
 
             // Named frames are advanced before children update, so children see the frame chosen
@@ -364,8 +364,9 @@ namespace Hound.UI
                 string key = name;
 
                 // Disabled nodes are skipped by following the navi link in the requested direction
-                // until an enabled node is found; links that form a cycle of disabled nodes never
-                // end this loop.
+                // until an enabled node is found; a chain longer than the node count has come round
+                // a cycle of disabled nodes, and ends as a chain without an enabled node does.
+                int steps = 0;
                 while (Adapters.ContainsKey(key))
                 {
                     UINodeAdapter adapter = Adapters[key];
@@ -388,8 +389,8 @@ namespace Hound.UI
 
                     // When the chain ends without an enabled node, focus keeps its old value and
                     // OnInFocus is resent to it.
-                    if (key == null)
-                    { break; }
+                    if (key == null || ++steps > Adapters.Count)
+                    { key = null; break; }
                 }
 
                 arg.Type = UIEventType.OnInFocus;

@@ -36,11 +36,11 @@ namespace Hound.Utility
         /// </summary>
         public virtual void Initialize()
         {
-            // Adding a component from inside a component's Initialize changes this list during
-            // enumeration and throws.
-            foreach (IGameComponent component in this.notYetInitialized)
+            // A component added from inside a component's Initialize joins this list and is
+            // initialized in this same pass.
+            for (int i = 0; i < this.notYetInitialized.Count; i++)
             {
-                component.Initialize();
+                this.notYetInitialized[i].Initialize();
             }
 
             this.notYetInitialized.Clear();
@@ -84,8 +84,9 @@ namespace Hound.Utility
         /// <param name="gameTime">時刻・タイマー情報</param>
         public virtual void Update(GameTime gameTime)
         {
-            // Components are visited in ascending UpdateOrder.
-            foreach (IUpdateable updateable in this.updateableComponents)
+            // Components are visited in ascending UpdateOrder, over a copy, so one may add or
+            // remove components while it updates.
+            foreach (IUpdateable updateable in this.updateableComponents.ToArray())
             {
                 if (updateable.Enabled)
                 {
@@ -100,7 +101,7 @@ namespace Hound.Utility
         /// <param name="gameTime">時刻・タイマー情報</param>
         public virtual void Draw(GameTime gameTime)
         {
-            foreach (IDrawable drawable in this.drawableComponents)
+            foreach (IDrawable drawable in this.drawableComponents.ToArray())
             {
                 if (drawable.Visible)
                 {

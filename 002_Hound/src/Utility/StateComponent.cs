@@ -98,8 +98,13 @@ namespace Hound.Utility
                 else
                 {
                     // The countdown only runs while the current and next states differ.
-                    ChangeTimer -= gameTime.ElapsedGameTime.Milliseconds;
+                    ChangeTimer -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 }
+            }
+            else
+            {
+                // A timed change to the running state has nothing to wait for.
+                ChangeTimer = 0;
             }
 
             // 現在の状態の更新関数の呼び出し

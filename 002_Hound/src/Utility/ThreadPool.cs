@@ -51,6 +51,9 @@ namespace Hound.Utility
 
 		public void ThreadFunction()
 		{
+			// The events are taken once, so a worker that outlives Stop's wait keeps its own.
+			AutoResetEvent idleevent = ThreadIdleEvent;
+			AutoResetEvent exitevent = ThreaExitEvent;
 			int[] hwids = new int[] { HWThreadNo };
 			// SetProcessorAffinity must be called from the thread it pins, so it runs at the top
 			// of the thread function, not in Start.
@@ -67,11 +70,11 @@ namespace Hound.Utility
 				if( needexit == false )
 				{
 					IsIdle = true;
-					ThreadIdleEvent.WaitOne();
+					idleevent.WaitOne();
 				}
 			} while( needexit == false );
 			// Signals Stop, which waits on this event.
-			ThreaExitEvent.Set();
+			exitevent.Set();
 		}
 
 		public void Start()
@@ -100,15 +103,17 @@ namespace Hound.Utility
 			{
 				processfunc = null;
 				// needexit is set before the idle event is raised, so the woken thread leaves its
-				// loop instead of waiting again.
+				// loop instead of waiting again. The event is raised even while a task runs, so a
+				// worker that goes idle just now does not wait for good.
 				needexit = true;
-				if( IsIdle )
-				{
-					ThreadIdleEvent.Set();
-				}
+				ThreadIdleEvent.Set();
 				// Waits at most one second; after that the fields are cleared even if the function
-				// is still running.
-				ThreaExitEvent.WaitOne( 1000, false );
+				// is still running, and that worker keeps its events open.
+				if( ThreaExitEvent.WaitOne( 1000, false ) )
+				{
+					ThreaExitEvent.Close();
+					ThreadIdleEvent.Close();
+				}
 
 				IsEnable = false;
 				IsIdle = true;

@@ -55,6 +55,7 @@ namespace Hound.Graphics.SceneGraph
                 CihldNodeList.Clear();
                 DrawEventList.Clear();
             }
+            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -266,6 +266,8 @@ namespace Hound.Graphics.Sprite
         /// </summary>
         void UpdateNamedFrame()
         {
+            // A paused node passes no frames, so the frame it stopped on does not fire again.
+            if (!isplay) { return; }
             foreach (NamedFrame namedframe in namedframes)
             { 
                 if(namedframe.Time >= oldtime && namedframe.Time <= time)
@@ -342,11 +344,10 @@ namespace Hound.Graphics.Sprite
                 if(parent == null || namedframes != null)
                 {
                     oldtime = Time;
-                    // ElapsedGameTime.Milliseconds is only the milliseconds part, so a gap of 1.25
-                    // s adds 250, not 1250.
+                    // Whole milliseconds: a gap of 1.25 s adds 1250.
                     if (isplay)
                     {
-                        Time += gametime.ElapsedGameTime.Milliseconds;
+                        Time += (int)gametime.ElapsedGameTime.TotalMilliseconds;
                     }
                 }
                 else
@@ -508,6 +509,7 @@ namespace Hound.Graphics.Sprite
         {
             foreach (Node node in nodes)
             {
+                node.rootnode = null;
                 node.parent = null;
             }
 
@@ -698,6 +700,7 @@ namespace Hound.Graphics.Sprite
             cloned.nodes = new List<Node>();
             cloned.nodecollection = new ReadOnlyCollection<Node>(cloned.nodes);
             cloned.parent = null;
+            cloned.rootnode = null;
             cloned.absolutecommand = null;
             cloned.Reset();
 

@@ -109,7 +109,7 @@ namespace Hound.Graphics.SpriteEffect
 
         public void Update(GameTime gametime)
         {
-            timer += gametime.ElapsedGameTime.Milliseconds;
+            timer += (int)gametime.ElapsedGameTime.TotalMilliseconds;
         }
 
     }
