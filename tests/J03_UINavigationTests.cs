@@ -1,4 +1,4 @@
-using System.Threading.Tasks;
+using System.Threading;
 using Hound.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -136,7 +136,9 @@ namespace Tests
                 // Down links that loop through disabled nodes only leave the focus where it was.
                 menu.Adapters["third"].NodeData.NaviDown = "second";
                 menu.Adapters["third"].Enable = false;
-                Assert.True(Task.Run(() => menu.ChangeFocus("second", UINaviType.Down)).Wait(5000));
+                Thread change = new Thread(() => menu.ChangeFocus("second", UINaviType.Down)) { IsBackground = true };
+                change.Start();
+                Assert.True(change.Join(5000));
                 Assert.Same(menu.Adapters["third"], menu.Focus);
 
                 // A screen opened into a slot before its opener's first updates as a new screen, and may open another then.

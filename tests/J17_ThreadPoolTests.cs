@@ -43,9 +43,10 @@ namespace Tests
             using (TestGame game = new TestGame())
             {
                 ThreadPool pool = new ThreadPool(game, 1);
-                ManualResetEventSlim done = new ManualResetEventSlim();
-                pool.AddQueue(t => { Thread.Sleep(1200); done.Set(); });
+                ManualResetEventSlim started = new ManualResetEventSlim(), done = new ManualResetEventSlim();
+                pool.AddQueue(t => { started.Set(); Thread.Sleep(1200); done.Set(); });
                 pool.Start(new GameTime(), false);
+                Assert.True(started.Wait(5000));
                 // Stop gives up waiting after a second; the worker then ends on its own.
                 pool.Stop();
                 Assert.True(done.Wait(5000));
