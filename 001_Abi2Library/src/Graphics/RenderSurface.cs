@@ -67,18 +67,18 @@ namespace Abi_2_Library.Graphics
             Create(graphicsDevice, width, height, format, DepthFormat.Unknown, 1);
         }
         // コンストラクタ
-        public RenderSurface(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFotmat)
+        public RenderSurface(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFormat)
         {
-            Create(graphicsDevice, width, height, rtFormat, dbFotmat, 1);
+            Create(graphicsDevice, width, height, rtFormat, dbFormat, 1);
         }
         // コンストラクタ
-        public RenderSurface(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFotmat, int numberLevels)
+        public RenderSurface(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFormat, int numberLevels)
         {
-            Create(graphicsDevice, width, height, rtFormat, dbFotmat, numberLevels);
+            Create(graphicsDevice, width, height, rtFormat, dbFormat, numberLevels);
         }
 
         // サーフェス生成メソッド
-        private void Create(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFotmat, int numberLevels)
+        private void Create(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat rtFormat, DepthFormat dbFormat, int numberLevels)
         {
             // 割り当てられたグラフィックスデバイスを保持しておく
             this.graphicsDevice = graphicsDevice;
@@ -92,11 +92,11 @@ namespace Abi_2_Library.Graphics
             }
 
             // 深度バッファ用デプスステンシルバッファ作成
-            if (dbFotmat != DepthFormat.Unknown)
+            if (dbFormat != DepthFormat.Unknown)
             {
                 // Always created without multisampling, so the colour target it is paired with has
                 // to match that.
-                dbCanvas = new DepthStencilBuffer(graphicsDevice, width, height, dbFotmat, MultiSampleType.None, 0);
+                dbCanvas = new DepthStencilBuffer(graphicsDevice, width, height, dbFormat, MultiSampleType.None, 0);
             }
         }
 

@@ -28,13 +28,13 @@ namespace Abi_2_Library.Graphics
         }
 
         public RenderSurfaceCube(GraphicsDevice graphicsDevice, int size,
-            SurfaceFormat rtFormat, DepthFormat dbFotmat, int numberLevels)
+            SurfaceFormat rtFormat, DepthFormat dbFormat, int numberLevels)
         {
-            Create(graphicsDevice, size, rtFormat, dbFotmat, numberLevels);
+            Create(graphicsDevice, size, rtFormat, dbFormat, numberLevels);
         }
 
         private void Create(GraphicsDevice graphicsDevice, int size,
-            SurfaceFormat rtFormat, DepthFormat dbFotmat, int numberLevels)
+            SurfaceFormat rtFormat, DepthFormat dbFormat, int numberLevels)
         {
             this.graphicsDevice = graphicsDevice;
             this.Size = size;

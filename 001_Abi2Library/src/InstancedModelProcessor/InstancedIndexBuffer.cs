@@ -16,24 +16,24 @@ namespace Abi_2_Library.InstancedModelProcessor
         /// <summary>
         /// インスタンシング用インデックスバッファを作成する
         /// </summary>
-        /// <param name="orignalIndexBuffer">1つのドローコールで描画されるプリミティブが保存されたバッファ</param>
+        /// <param name="originalIndexBuffer">1つのドローコールで描画されるプリミティブが保存されたバッファ</param>
         /// <param name="leastInstances">最低でも収容したいインスタンス数</param>
         /// <param name="allow32bitIndex">32ビットインデックスを使用することを許可するか。デバイスが対応していなくても作成に成功しするが、レンダリング時に例外を投げます</param>
         /// <returns>作成したバッファ</returns>
-        public static InstancedIndexBuffer Create(IndexBuffer orignalIndexBuffer, int leastInstances, bool allow32bitIndex)
+        public static InstancedIndexBuffer Create(IndexBuffer originalIndexBuffer, int leastInstances, bool allow32bitIndex)
         {
             // Only 16-bit source indices are accepted, because the copy below reads them as
             // ushort.
-            if (orignalIndexBuffer.IndexElementSize != IndexElementSize.SixteenBits)
+            if (originalIndexBuffer.IndexElementSize != IndexElementSize.SixteenBits)
             {
                 throw new ArgumentOutOfRangeException("32ビットのインデックスバッファには対応していません。");
             }
 
-            var graphicsDevice = orignalIndexBuffer.GraphicsDevice;
+            var graphicsDevice = originalIndexBuffer.GraphicsDevice;
             // Byte size over two bytes per index gives the index count.
-            var indexNum = orignalIndexBuffer.SizeInBytes / sizeof(ushort);
+            var indexNum = originalIndexBuffer.SizeInBytes / sizeof(ushort);
             var buf = new ushort[indexNum];
-            orignalIndexBuffer.GetData(buf);
+            originalIndexBuffer.GetData(buf);
 
             // As many copies as the 16-bit range allows, but never fewer than requested. Example:
             // 300 indices gives 0xFFFF / 300 = 218 instances.
@@ -48,7 +48,7 @@ namespace Abi_2_Library.InstancedModelProcessor
             {
                 if (!allow32bitIndex)
                 {
-                    throw new InvalidOperationException("16ビットインデックスバッファに収まりません。HWInstancePart.csのAlllow32BitIndexBuffer定数を変更するか、モデルの頂点数を減らすようデザイナーさんに懇願してください。");
+                    throw new InvalidOperationException("16ビットインデックスバッファに収まりません。InstancedModelPart.csのAllow32BitIndexBuffer定数を変更するか、モデルの頂点数を減らすようデザイナーさんに懇願してください。");
                 }
                 var longBuffer = new uint[size];
 
@@ -91,8 +91,8 @@ namespace Abi_2_Library.InstancedModelProcessor
             return ret;
         }
 
-        protected InstancedIndexBuffer(GraphicsDevice graphicsDeivce, int sizeInBytes, IndexElementSize indexElementSize)
-            : base(graphicsDeivce, sizeInBytes, BufferUsage.None, indexElementSize)
+        protected InstancedIndexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, IndexElementSize indexElementSize)
+            : base(graphicsDevice, sizeInBytes, BufferUsage.None, indexElementSize)
         {
         }
     }

@@ -12,7 +12,7 @@ namespace Abi_2_Library.InstancedModelProcessor
         /// <summary>
         /// 32ビットインデックスバッファを許可するか。ShaderInstancingのインデックスが16ビットに収まらない場合に必要。
         /// </summary>
-        const bool Alllow32BitIndexBuffer = false;
+        const bool Allow32BitIndexBuffer = false;
 
         InstancedModel model;
         GraphicsDevice graphicsDevice;
@@ -57,7 +57,7 @@ namespace Abi_2_Library.InstancedModelProcessor
                     vertexDeclaration = RenderHelper.ExtendVertexDeclaration(originalVertexDeclaration, instanceVertexElements);
                     break;
                 case InstancingTechnique.ShaderInstancing:
-                    instancedIndexBuffer = InstancedIndexBuffer.Create(indexBuffer, 1, Alllow32BitIndexBuffer);
+                    instancedIndexBuffer = InstancedIndexBuffer.Create(indexBuffer, 1, Allow32BitIndexBuffer);
                     break;
             }
         }

@@ -34,7 +34,7 @@ namespace Abi_2_Library.Visualizer
         /// Holds the names that were actually registered, so UnregisterCommandAll removes exactly
         /// those.
         /// </summary>
-        private List<string> commans; // コマンド
+        private List<string> commands; // コマンド
         private List<DebugModeInfo> debugModeInfos;
         private int debugMode;
 
@@ -48,7 +48,7 @@ namespace Abi_2_Library.Visualizer
             this.game = game;
             this.debugMode = debugMode;
             debugModeInfos = new List<DebugModeInfo>();
-            commans = new List<string>();
+            commands = new List<string>();
         }
 
         public void Dispose()
@@ -64,7 +64,7 @@ namespace Abi_2_Library.Visualizer
             if (host != null)
             {
                 host.RegisterCommand(command, description, callback);
-                commans.Add(command);
+                commands.Add(command);
             }
         }
 
@@ -74,13 +74,13 @@ namespace Abi_2_Library.Visualizer
             IDebugCommandHost host = game.Services.GetService(typeof(IDebugCommandHost)) as IDebugCommandHost;
             if (host != null)
             {
-                foreach (string cmd in commans) 
+                foreach (string cmd in commands) 
                 {
                     host.UnregisterCommand(cmd);
                 }
             }
             // The list is always emptied, even when no host is available for unregistering.
-            commans.Clear();
+            commands.Clear();
         }
 
         // モード情報を追加
@@ -174,7 +174,7 @@ namespace Abi_2_Library.Visualizer
             {
                 // With no arguments the flag is toggled; "on" and "off" set it, and any other text
                 // leaves it unchanged.
-                flag = (flag == true) ? false : true ;
+                flag = !flag;
                 host.Echo(cmd + " : " + flag);
             }
 
