@@ -62,8 +62,6 @@ namespace Abi_2_Library.Graphics
         /// <param name="model">対応するモデル</param>
         public void OptimizeModel(Model model)
         {
-            ModelBone root = model.Root;
-
             int length = model.Bones.Count;
 
             keyframesetbyindex = new KeyframeSet[length];

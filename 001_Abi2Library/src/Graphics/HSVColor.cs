@@ -11,7 +11,7 @@ namespace Abi_2_Library.Graphics
     public struct HSVColor
 	{
 		float h, s, v, a;
-		private const float DIV = (float)1 / (float)6;
+		private const float DIV = 1.0f / 6.0f;
 
 		public float H { get { return h; } set { h = value; } }
 		public float S { get { return s; } set { s = value; } }

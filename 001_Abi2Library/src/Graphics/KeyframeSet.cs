@@ -91,9 +91,8 @@ namespace Abi_2_Library.Graphics
             // sorted by time.
             for ( int count = 0 ; count < keyframesValue.Count ; ++count )
 			{
-                TimeSpan time2 = keyframesValue[ count ].Time;
-				float keyframeTimeInMiliSecond = (float)time2.TotalMilliseconds;
-				if ( keyframeTimeInMiliSecond > timeInMilli )
+				float keyframeTimeInMilli = (float)keyframesValue[ count ].Time.TotalMilliseconds;
+				if ( keyframeTimeInMilli > timeInMilli )
 				{
 					maxIndex = count;
 					break;
@@ -111,8 +110,7 @@ namespace Abi_2_Library.Graphics
 			}
 			else
 			{
-                TimeSpan time2 = this.keyframesValue[minIndex].Time;
-                float minTimeInMilli = (float)time2.TotalMilliseconds;
+                float minTimeInMilli = (float)this.keyframesValue[minIndex].Time.TotalMilliseconds;
                 float maxTimeInMilli = (float)this.keyframesValue[maxIndex].Time.TotalMilliseconds;
 				// Fraction of the way from the min key to the max key. Example: keys at 100 and
 				// 300 ms with time 150 gives (100 - 150) / (100 - 300) = 0.25.

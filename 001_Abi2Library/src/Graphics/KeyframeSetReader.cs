@@ -11,9 +11,9 @@ using Microsoft.Xna.Framework.Media;
 
 namespace Abi_2_Library.Graphics
 {
-    #region KeyframeReader
+    #region KeyframeSetReader
     /// <summary>
-    /// Custom content reader for loading a KeyFrame object.
+    /// Custom content reader for loading a KeyframeSet object.
     /// </summary>
     public class KeyframeSetReader : ContentTypeReader<KeyframeSet>
     {

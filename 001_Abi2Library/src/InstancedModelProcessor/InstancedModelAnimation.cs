@@ -25,7 +25,7 @@ namespace Abi_2_Library.InstancedModelProcessor
 
     #region Content Reader
     /// <summary>
-    /// Custom content reader for loading an AnimationData object.
+    /// Custom content reader for loading an InstancedModelAnimation object.
     /// </summary>
     public class InstancedModelAnimationReader : ContentTypeReader<InstancedModelAnimation>
     {

@@ -96,7 +96,6 @@ namespace Abi_2_Library.Media
                 this.activebank = null;
             }
 
-            IsError = false;
             basesong = null;
             activesong = null;
             activesound = null;

@@ -33,7 +33,7 @@ namespace Abi_2_Library.Visualizer
                 result += nums[x];
             }
 
-            return result / (float)length;
+            return result / length;
         }
 
         public static float AverageByAbs(ReadOnlyCollection<float> nums)
@@ -58,7 +58,7 @@ namespace Abi_2_Library.Visualizer
                 result += Math.Abs(nums[x]);
             }
 
-            return result / (float)length;
+            return result / length;
         }
     }
 }
