@@ -44,7 +44,7 @@ namespace Hound.Graphics
 		/// slot. Each frame reads slot Flip and writes slot (Flip + 1) % 3, so a texture is never
 		/// sampled while it is also the render target.
 		/// </summary>
-		private RenderTarget2D[,] m_pPTV = new RenderTarget2D[3, 3];
+		private RenderTarget2D[,] m_pPTV = new RenderTarget2D[m_PTVNCnt, m_PTVFCnt];
 
 		// パーティクル色情報
 		private Texture2D m_pPTC;
@@ -58,7 +58,7 @@ namespace Hound.Graphics
 		private int m_EmVBStride;
 		private int m_EmVBCountMax;
 		private Vector2 m_EmVBPosMax;
-		private VertexBuffer[] m_pEmVB = new VertexBuffer[3];
+		private VertexBuffer[] m_pEmVB = new VertexBuffer[m_EmVBFCnt];
 		private uint m_EmVBFlip;
 		private const uint m_EmVBFCnt = 3;
 		private int m_EmVBCount;		// 発生したエミット数[カウント]
@@ -89,10 +89,10 @@ namespace Hound.Graphics
 		private Effect m_pFX;
 
 		// テクニック
-		private EffectTechnique Techenique_VIEWPARAMTEX;
-		private EffectTechnique Techenique_DRAWPARTICLES;
-		private EffectTechnique Techenique_OP;
-		private EffectTechnique Techenique_EMIT;
+		private EffectTechnique Technique_VIEWPARAMTEX;
+		private EffectTechnique Technique_DRAWPARTICLES;
+		private EffectTechnique Technique_OP;
+		private EffectTechnique Technique_EMIT;
 
 		// ハンドル
 		private EffectParameter Parameter_TEX;
@@ -131,13 +131,13 @@ namespace Hound.Graphics
 			m_pPTC = null;
 
 			// 位置更新用レンダリングターゲットサーフェイスを作る
-			for (int n = 0; n != 3; n++)
+			for (int n = 0; n != m_PTVNCnt; n++)
 			{
-				for (int f = 0; f != 3; f++)
+				for (int f = 0; f != m_PTVFCnt; f++)
 				{
 					// Each texel is one particle, so 256 × 256 gives 65536 particle slots.
 					// HalfVector4 gives every state texture four 16-bit float channels.
-					m_pPTV[n, f] = new RenderTarget2D(device, 256, 256, 1, SurfaceFormat.HalfVector4);
+					m_pPTV[n, f] = new RenderTarget2D(device, m_ParamWidth, m_ParamHeight, 1, SurfaceFormat.HalfVector4);
 				}
 			}
 			m_PTVFlip = 0;
@@ -155,7 +155,7 @@ namespace Hound.Graphics
 			// This is 1 - 0.25/256. It lies past the last texel centre (255.5/256) but below the
 			// next step (256.5/256), so the emit cursor wraps after column 255.
 			m_EmVBPosMax = new Vector2(0.99902344f, 0.99902344f);
-			for (int n = 0; n != 3; n++)
+			for (int n = 0; n != m_EmVBFCnt; n++)
 			{
 				// Each of the three buffers holds emitmax vertices. Emit stops or throws once
 				// m_EmVBCount reaches emitmax, so m_pEmVBLocked cannot index past the end.
@@ -165,7 +165,7 @@ namespace Hound.Graphics
 			m_EmVBCount = 0;
 			// The cursor starts at the centre of texel (0,0). The emit pass draws one point per
 			// particle at this texel coordinate, which selects the state texel it overwrites.
-			m_EmVBPos = new Vector2(0.5f / 256.0f, 0.5f / 256.0f);
+			m_EmVBPos = new Vector2(0.5f / m_ParamWidth, 0.5f / m_ParamHeight);
 			m_pEmVBLocked = new EmVertex[m_EmVBCountMax];
 			m_pEmVBIndex = 0;
 
@@ -194,16 +194,16 @@ namespace Hound.Graphics
 			};
 			m_pVBDecl = new VertexDeclaration(device, VERTEX_DECLVB);
 			m_VB0Stride = m_pVBDecl.GetVertexStrideSize(0);
-			m_VB0Count = 256 * 256;
+			m_VB0Count = m_ParamWidth * m_ParamHeight;
 			m_pVB0 = new VertexBuffer(device, m_VB0Stride * m_VB0Count, BufferUsage.None);
 			HalfVector2[] windex0 = new HalfVector2[m_VB0Count];
-			for (int j = 0; j != 256; j++)
+			for (int j = 0; j != m_ParamHeight; j++)
 			{
-				for (int i = 0; i != 256; i++)
+				for (int i = 0; i != m_ParamWidth; i++)
 				{
 					// Each vertex holds the centre of one state texel, in row-major order.
 					// Example: i=3, j=1 gives (3.5/256, 1.5/256).
-					windex0[j * 256 + i] = new HalfVector2((i + 0.5f) / 256.0f, (j + 0.5f) / 256.0f);
+					windex0[j * m_ParamWidth + i] = new HalfVector2((i + 0.5f) / m_ParamWidth, (j + 0.5f) / m_ParamHeight);
 				}
 			}
 			m_pVB0.SetData(windex0);
@@ -223,10 +223,10 @@ namespace Hound.Graphics
 			m_pVB1.SetData(windex1);
 
 			// テクニックを取得
-			Techenique_VIEWPARAMTEX = m_pFX.Techniques["VIEWPARAMTEX"];
-			Techenique_EMIT = m_pFX.Techniques["EMIT"];
-			Techenique_OP = m_pFX.Techniques["OP"];
-			Techenique_DRAWPARTICLES = m_pFX.Techniques["DRAWPARTICLES"];
+			Technique_VIEWPARAMTEX = m_pFX.Techniques["VIEWPARAMTEX"];
+			Technique_EMIT = m_pFX.Techniques["EMIT"];
+			Technique_OP = m_pFX.Techniques["OP"];
+			Technique_DRAWPARTICLES = m_pFX.Techniques["DRAWPARTICLES"];
 
 			// ハンドルを取得
 			Parameter_TEX = m_pFX.Parameters["Tex"];
@@ -291,9 +291,9 @@ namespace Hound.Graphics
 			m_pEmVBDecl.Dispose();
 
 			// パーティクル位置更新用バッファを削除
-			for (int n = 0; n != 3; n++)
+			for (int n = 0; n != m_PTVNCnt; n++)
 			{
-				for (int f = 0; f != 3; f++)
+				for (int f = 0; f != m_PTVFCnt; f++)
 				{
 					m_pPTV[n, f].Dispose();
 				}
@@ -336,9 +336,9 @@ namespace Hound.Graphics
 			// フレーム描画開始時
 			if (!initflag)
 			{
-				for (int n = 0; n != 3; n++)
+				for (int n = 0; n != m_PTVNCnt; n++)
 				{
-					for (int f = 0; f != 3; f++)
+					for (int f = 0; f != m_PTVFCnt; f++)
 					{
 						device.SetRenderTarget(0, m_pPTV[n, f]);
 						device.Clear(new Color(0, 0, 0, 0));
@@ -353,8 +353,8 @@ namespace Hound.Graphics
 			Viewport viewport = new Viewport();
 			viewport.X = 0;
 			viewport.Y = 0;
-			viewport.Width = 256;
-			viewport.Height = 256;
+			viewport.Width = m_ParamWidth;
+			viewport.Height = m_ParamHeight;
 			viewport.MinDepth = 0.0f;
 			viewport.MaxDepth = 1.0f;
 			device.Viewport = viewport;
@@ -364,7 +364,7 @@ namespace Hound.Graphics
 			// The ring advance must happen before reading and writing. Flip is last frame's result
 			// and NextFlip is this frame's destination, and Draw later reads m_PTVFlip, the
 			// freshly written slot.
-			m_PTVFlip = (m_PTVFlip + 1) % 3;
+			m_PTVFlip = (m_PTVFlip + 1) % m_PTVFCnt;
 			uint NextFlip = m_PTVFlip;
 
 			// ターゲットを切り替え
@@ -373,7 +373,7 @@ namespace Hound.Graphics
 			device.SetRenderTarget(2, m_pPTV[2, NextFlip]);
 
 			// オペレータテクニックでフルスクリーンクアッドをレンダリング
-			m_pFX.CurrentTechnique = Techenique_OP;
+			m_pFX.CurrentTechnique = Technique_OP;
 
 			// パラメータを更新
 			Parameter_PTV0.SetValue(m_pPTV[0, Flip].GetTexture());
@@ -392,7 +392,7 @@ namespace Hound.Graphics
 				m_pEmVB[m_EmVBFlip].SetData(m_pEmVBLocked);
 
 				// テクスチャ位置を更新
-				m_pFX.CurrentTechnique = Techenique_EMIT;
+				m_pFX.CurrentTechnique = Technique_EMIT;
 
 				// 発生する反映X1つの厳点を作る（Emitで指定した分）
 				device.VertexDeclaration = m_pEmVBDecl;
@@ -416,7 +416,7 @@ namespace Hound.Graphics
 
 				// Rotating through three emit buffers avoids writing into a buffer the device may
 				// still be reading from an earlier frame.
-				m_EmVBFlip = (m_EmVBFlip + 1) % 3;
+				m_EmVBFlip = (m_EmVBFlip + 1) % m_EmVBFCnt;
 				// Resetting the count and index clears the batch. The texel cursor m_EmVBPos is
 				// not reset, so the next emits continue into later slots and wrap around the 65536
 				// slots.
@@ -447,7 +447,7 @@ namespace Hound.Graphics
 			}
 
 			// パーティクル描画テクニックに切り替え
-			m_pFX.CurrentTechnique = Techenique_DRAWPARTICLES;
+			m_pFX.CurrentTechnique = Technique_DRAWPARTICLES;
 
 			// パラメータを更新
 			Parameter_TEX.SetValue(m_pTex);
@@ -560,20 +560,20 @@ namespace Hound.Graphics
 					rotmax = 0f;
 
 				// w carries a random start rotation between 0 and 2π, or 0 when randomrot is off.
-				Vector4 PTV1 = new Vector4(Vector3.TransformNormal(velocity, randomANGLE).X, Vector3.TransformNormal(velocity, randomANGLE).Y, Vector3.TransformNormal(velocity, randomANGLE).Z, rotmax);
+				Vector4 PTV1 = new Vector4(Vector3.TransformNormal(velocity, randomANGLE), rotmax);
 				m_pEmVBLocked[m_pEmVBIndex].PTV1 = PTV1;
 
 				m_pEmVBLocked[m_pEmVBIndex].PTV2 = new Vector4(tu, tv, cutsize, param.scale);
 				m_pEmVBIndex++;
 				// The cursor moves one texel right and wraps to the next row after column 255.
 				// After row 255 it returns to row 0, reusing the oldest slots.
-				m_EmVBPos.X += (1.0f / 256.0f);
+				m_EmVBPos.X += (1.0f / m_ParamWidth);
 				if (m_EmVBPosMax.X < m_EmVBPos.X)
 				{
-					m_EmVBPos.X = 0.5f / 256.0f; m_EmVBPos.Y += (1.0f / 256.0f);
+					m_EmVBPos.X = 0.5f / m_ParamWidth; m_EmVBPos.Y += (1.0f / m_ParamHeight);
 					if (m_EmVBPosMax.Y < m_EmVBPos.Y)
 					{
-						m_EmVBPos.Y = 0.5f / 256.0f;
+						m_EmVBPos.Y = 0.5f / m_ParamHeight;
 					}
 				}
 			}
@@ -628,13 +628,13 @@ namespace Hound.Graphics
 				// parameter overload.
 				m_pEmVBLocked[m_pEmVBIndex].PTV2 = new Vector4(0, 0.125f, 0.125f, 3f);
 				m_pEmVBIndex++;
-				m_EmVBPos.X += (1.0f / 256.0f);
+				m_EmVBPos.X += (1.0f / m_ParamWidth);
 				if (m_EmVBPosMax.X < m_EmVBPos.X)
 				{
-					m_EmVBPos.X = 0.5f / 256.0f; m_EmVBPos.Y += (1.0f / 256.0f);
+					m_EmVBPos.X = 0.5f / m_ParamWidth; m_EmVBPos.Y += (1.0f / m_ParamHeight);
 					if (m_EmVBPosMax.Y < m_EmVBPos.Y)
 					{
-						m_EmVBPos.Y = 0.5f / 256.0f;
+						m_EmVBPos.Y = 0.5f / m_ParamHeight;
 					}
 				}
 			}
@@ -644,7 +644,7 @@ namespace Hound.Graphics
 		public void RenderParamTex()
 		{
 			// Switch to debug render technique for full screen quad.
-			m_pFX.CurrentTechnique = Techenique_VIEWPARAMTEX;
+			m_pFX.CurrentTechnique = Technique_VIEWPARAMTEX;
 
 			// Update debug render values.
 			Vector4 paramTexPos = new Vector4(0.75f, 0f, 0.25f, 0.25f);
