@@ -13,7 +13,7 @@ namespace Hound.Utility
 	{
 		private Thread thread;
 		private AutoResetEvent ThreadIdleEvent;
-		private AutoResetEvent ThreaExitEvent;
+		private AutoResetEvent ThreadExitEvent;
 		private UpdateFunction processfunc;
 		private GameTime gametime;
 		private bool needexit;
@@ -53,7 +53,7 @@ namespace Hound.Utility
 		{
 			// The events are taken once, so a worker that outlives Stop's wait keeps its own.
 			AutoResetEvent idleevent = ThreadIdleEvent;
-			AutoResetEvent exitevent = ThreaExitEvent;
+			AutoResetEvent exitevent = ThreadExitEvent;
 			int[] hwids = new int[] { HWThreadNo };
 			// SetProcessorAffinity must be called from the thread it pins, so it runs at the top
 			// of the thread function, not in Start.
@@ -83,9 +83,9 @@ namespace Hound.Utility
 			{
 				thread = new Thread( ThreadFunction );
 				ThreadIdleEvent = new AutoResetEvent( false );
-				ThreaExitEvent = new AutoResetEvent( false );
+				ThreadExitEvent = new AutoResetEvent( false );
 
-				if( thread == null || ThreadIdleEvent == null || ThreaExitEvent == null )
+				if( thread == null || ThreadIdleEvent == null || ThreadExitEvent == null )
 				{
 					throw new InvalidOperationException( "スレッドの生成に失敗しました。" );
 				}
@@ -109,16 +109,16 @@ namespace Hound.Utility
 				ThreadIdleEvent.Set();
 				// Waits at most one second; after that the fields are cleared even if the function
 				// is still running, and that worker keeps its events open.
-				if( ThreaExitEvent.WaitOne( 1000, false ) )
+				if( ThreadExitEvent.WaitOne( 1000, false ) )
 				{
-					ThreaExitEvent.Close();
+					ThreadExitEvent.Close();
 					ThreadIdleEvent.Close();
 				}
 
 				IsEnable = false;
 				IsIdle = true;
 				thread = null;
-				ThreaExitEvent = null;
+				ThreadExitEvent = null;
 				ThreadIdleEvent = null;
 			}
 		}
@@ -161,7 +161,7 @@ namespace Hound.Utility
 			}
 			set
 			{
-				if( value < 0 || value > 4 )
+				if( value < 0 || value > maxhwthreads )
 				{
 					throw new ArgumentOutOfRangeException( "MaxThreadsの範囲は0～4である必要があります" );
 				}
@@ -169,7 +169,7 @@ namespace Hound.Utility
 			}
 		}
 		Queue<UpdateFunction> UpdateQueue = new Queue<UpdateFunction>();
-		private ThreadPoolThread[] ThreadList = new ThreadPoolThread[4];
+		private ThreadPoolThread[] ThreadList = new ThreadPoolThread[maxhwthreads];
 		/// <summary>
 		/// ThreadPoolクラスの新しいインスタンスを初期化します。
 		/// </summary>
@@ -181,7 +181,7 @@ namespace Hound.Utility
 			// the same game throws.
 			Game.Services.AddService( typeof( ThreadPool ), this );
 			MaxThreads = maxthreads;
-			int[] threadnos = new int[4] { 4, 3, 5, 1 };//Xbox360 4スレッドCPUの場合
+			int[] threadnos = new int[maxhwthreads] { 4, 3, 5, 1 };//Xbox360 4スレッドCPUの場合
 			for( int i = 0 ; i < ThreadList.Length ; i++ )
 			{
 				ThreadList[ i ] = new ThreadPoolThread( threadnos[ i ] );
