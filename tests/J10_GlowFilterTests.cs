@@ -38,7 +38,7 @@ namespace Tests
             {
                 Probe probe;
                 MGF mgf = Glow(game, out probe);
-                mgf.BoostLvel = 0.75f;
+                mgf.BoostLevel = 0.75f;
                 game.Frame();
 
                 RenderTarget2D level0 = (RenderTarget2D)probe.Targets.Single();

@@ -33,9 +33,9 @@ namespace Hound.Graphics
         private int m_VBStride;
         private VertexBuffer m_pVB;
 
-        EffectTechnique Techenique_TECH_Copy;                                                       // 特定の効果を持たないコピー用
-        EffectTechnique Techenique_TECH_Combine;                                                    // 擬似グローテクスチャの各解像度のものを合成
-        EffectTechnique Techenique_TECH_Gauss;                                                      // ガウスブラーを行う
+        EffectTechnique Technique_TECH_Copy;                                                       // 特定の効果を持たないコピー用
+        EffectTechnique Technique_TECH_Combine;                                                    // 擬似グローテクスチャの各解像度のものを合成
+        EffectTechnique Technique_TECH_Gauss;                                                      // ガウスブラーを行う
 
         EffectParameter Parameter_PosAddMul;                                                        // 送信されているストリームの補正パラメータ
         EffectParameter Parameter_Tex;                                                              // 処理するテクスチャ
@@ -51,19 +51,19 @@ namespace Hound.Graphics
         /// <summary>
         /// 加算光ブースト
         /// </summary>
-        public float BoostLvel
+        public float BoostLevel
         {
             get
             {
-                return boostLvel;
+                return boostLevel;
             }
             set
             {
-                boostLvel = value;
+                boostLevel = value;
             }
         }
 
-        private float boostLvel = 0.5f;
+        private float boostLevel = 0.5f;
 
         /// <summary>
         /// MGFの有効化。独自の標準描画とフィルターを無効化する。
@@ -140,9 +140,9 @@ namespace Hound.Graphics
                 Param[i] = new Vector3();
             }
 
-            Techenique_TECH_Copy = m_pFX.Techniques["TECH_Copy"];
-            Techenique_TECH_Combine = m_pFX.Techniques["TECH_Combine"];
-            Techenique_TECH_Gauss = m_pFX.Techniques["TECH_Gauss"];
+            Technique_TECH_Copy = m_pFX.Techniques["TECH_Copy"];
+            Technique_TECH_Combine = m_pFX.Techniques["TECH_Combine"];
+            Technique_TECH_Gauss = m_pFX.Techniques["TECH_Gauss"];
 
             Parameter_PosAddMul = m_pFX.Parameters["PosAddMul"];
             Parameter_Tex = m_pFX.Parameters["Tex"];
@@ -241,12 +241,12 @@ namespace Hound.Graphics
         public void End()
         {
             int cnt = 1; // サンプリングするテクスチャの数
-            float nboost = boostLvel;               // 元絵のブーストの値
+            float nboost = boostLevel;               // 元絵のブーストの値
             float dboost = 0.0f;                     // ブーストの差分
 
             Viewport vp = device.Viewport;
 
-            m_pFX.CurrentTechnique = Techenique_TECH_Copy;
+            m_pFX.CurrentTechnique = Technique_TECH_Copy;
             // Each level is produced by copying from the level above it. The chain therefore runs
             // from large to small, and each step depends on the previous one.
             for (int i = 1; i < mgflv; ++i)
@@ -277,12 +277,12 @@ namespace Hound.Graphics
                 SetRTVP(m_pEDR[i]);
                 // This is the horizontal pass; the next call with (0, sigma) is the vertical pass.
                 // The sigma vector is passed as the tap step and range as the Gaussian sigma.
-                ApplyPath(pSource, new Vector2(sigma, 0), count, range, boost);
+                ApplyPass(pSource, new Vector2(sigma, 0), count, range, boost);
 
                 device.SetRenderTarget(0, null);
                 pSource = m_pEDR[i].GetTexture();
                 SetRTVP(m_pEDR[i]);
-                ApplyPath(pSource, new Vector2(0, sigma), count, range, boost);
+                ApplyPass(pSource, new Vector2(0, sigma), count, range, boost);
             }
 
             // Restores the full-screen viewport saved at the start, since SetRTVP shrank it for
@@ -290,7 +290,7 @@ namespace Hound.Graphics
             device.Viewport = vp;
             device.SetRenderTarget(0, null);
 
-            m_pFX.CurrentTechnique = Techenique_TECH_Combine;
+            m_pFX.CurrentTechnique = Technique_TECH_Combine;
             Parameter_Tex.SetValue(m_pEDR[0].GetTexture());
             // With cnt at 1, every condition is true, so all five reduced levels are bound for the
             // combine.
@@ -346,9 +346,9 @@ namespace Hound.Graphics
         /// <param name="Count">サンプリングの数</param>
         /// <param name="Sigma">シグマ</param>
         /// <param name="Boost">明るく</param>
-        private void ApplyPath(Texture2D pSource, Vector2 Step, int Count, float Sigma, float Boost)
+        private void ApplyPass(Texture2D pSource, Vector2 Step, int Count, float Sigma, float Boost)
         {
-	        m_pFX.CurrentTechnique = Techenique_TECH_Gauss;
+	        m_pFX.CurrentTechnique = Technique_TECH_Gauss;
 	        Parameter_Tex.SetValue(pSource);
 
 	        Vector2 texelSize = new Vector2( 1.0f / pSource.Width, 1.0f / pSource.Height );

@@ -107,7 +107,7 @@ namespace Hound.Scene
         /// Runs on the load thread: exit work first, then init work, then the swap to NextScene
         /// under a lock.
         /// </summary>
-        void LoadProcesse()
+        void LoadProcess()
         {
             if (LoadThread != null)
             {
@@ -164,7 +164,7 @@ namespace Hound.Scene
                 // become active through this path.
                 if (InitFuncQueue.Count > 0 || ExitFuncQueue.Count > 0)
                 {
-                    LoadThread = new Thread(LoadProcesse);
+                    LoadThread = new Thread(LoadProcess);
                     isLoading = true;
                     LoadThread.Start();
                 }

@@ -48,9 +48,9 @@ namespace Hound.Utility
             // Public static fields of an enum are its members, listed in declaration order.
             var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public);
             var names = new string[fields.Length];
-            for (int size = 0; size < fields.Length; ++size)
+            for (int i = 0; i < fields.Length; ++i)
             {
-                names[size] = fields[size].Name;
+                names[i] = fields[i].Name;
             }
             return names;
         }

@@ -293,7 +293,7 @@ namespace Hound.Graphics.SceneGraph
             }
             this.GraphicsDevice = device;
 
-            #region DrawEvet
+            #region DrawEvent
 
             //Effect Create
             basiceffect = new BasicEffect(device, null);

@@ -11,7 +11,7 @@ namespace Hound.Graphics.SceneGraph
         /// <summary>
         /// Only the root nodes; each node holds its own children.
         /// </summary>
-        List<SceneGraphNode> CihldNodeList = new List<SceneGraphNode>();
+        List<SceneGraphNode> ChildNodeList = new List<SceneGraphNode>();
         List<IDrawEvent> DrawEventList = new List<IDrawEvent>();
         ReadOnlyCollection<SceneGraphNode> childnodecollection;
 
@@ -37,7 +37,7 @@ namespace Hound.Graphics.SceneGraph
         public SceneGraphManager(Game game)
             :base(game)
         {
-            childnodecollection = new ReadOnlyCollection<SceneGraphNode>(CihldNodeList);
+            childnodecollection = new ReadOnlyCollection<SceneGraphNode>(ChildNodeList);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Hound.Graphics.SceneGraph
             {
                 CurrentCamera = null;
                 //ツリー情報を破壊
-                CihldNodeList.Clear();
+                ChildNodeList.Clear();
                 DrawEventList.Clear();
             }
             base.Dispose(disposing);
@@ -64,7 +64,7 @@ namespace Hound.Graphics.SceneGraph
         /// <param name="gameTime">GameTimeインスタンス</param>
         public override void Update(GameTime gameTime)
         {
-            foreach (SceneGraphNode leaf in CihldNodeList)
+            foreach (SceneGraphNode leaf in ChildNodeList)
             {
                 leaf.InternalUpdate(null, gameTime);
             }
@@ -108,7 +108,7 @@ namespace Hound.Graphics.SceneGraph
         /// <param name="pass">描画に使用するパス番号</param>
         public void Draw(GameTime gametime, IDrawEvent drawevent, int pass)
         {
-            foreach (SceneGraphNode leaf in CihldNodeList)
+            foreach (SceneGraphNode leaf in ChildNodeList)
             {
                 leaf.InternalDraw(null, gametime, drawevent, pass);
             }
@@ -171,14 +171,14 @@ namespace Hound.Graphics.SceneGraph
                 throw new ArgumentNullException("node");
             }
 
-            if (CihldNodeList.Contains(node))
+            if (ChildNodeList.Contains(node))
             {
                 throw new ArgumentException("nodeがすでに登録されています。");
             }
 
             // Passes null as the parent since this node sits at the root.
             node.CheckParent(null);
-            CihldNodeList.Add(node);
+            ChildNodeList.Add(node);
         }
 
         /// <summary>
@@ -192,12 +192,12 @@ namespace Hound.Graphics.SceneGraph
                 throw new ArgumentNullException("node");
             }
 
-            if (!CihldNodeList.Contains(node))
+            if (!ChildNodeList.Contains(node))
             {
                 throw new ArgumentException("nodeは登録されていません。");
             }
 
-            CihldNodeList.Remove(node);
+            ChildNodeList.Remove(node);
         }
     }
 }

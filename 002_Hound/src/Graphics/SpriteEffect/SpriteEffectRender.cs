@@ -64,7 +64,7 @@ namespace Hound.Graphics.SpriteEffect
 
 		#region シェーダー
         /// <summary>描画テクニック</summary>
-		EffectTechnique Techenique_Draw;
+		EffectTechnique Technique_Draw;
         /// <summary>テクスチャパラメータ</summary>
 		EffectParameter Parameter_TEX;
         /// <summary>射影マトリクス</summary>
@@ -133,7 +133,7 @@ namespace Hound.Graphics.SpriteEffect
             ParticleList = new Particle_Parameters[maxsize];
 
             // テクニックの取得
-            Techenique_Draw = effect.Techniques["Technique1"];
+            Technique_Draw = effect.Techniques["Technique1"];
 
             // パラメータ
             Parameter_TEX = effect.Parameters["Tex"];
@@ -247,7 +247,7 @@ namespace Hound.Graphics.SpriteEffect
                 device.Vertices[0].SetSource(vertexBuffer1, 0, SpriteVertexStride);
 
                 //エフェクト
-                effect.CurrentTechnique = Techenique_Draw;
+                effect.CurrentTechnique = Technique_Draw;
                 effect.Begin();
                 for (int pass = 0; pass < effect.CurrentTechnique.Passes.Count; pass++)
                 {
