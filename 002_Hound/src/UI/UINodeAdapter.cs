@@ -203,7 +203,7 @@ namespace Hound.UI
         private UIChangeFocusCallBack changeFocusCallback;
         #endregion
 
-        #region Timeline&Animetion Member
+        #region Timeline&Animation Member
         private TimeLineData timeline;
         public TimeLineData TimeLine
         {
@@ -302,7 +302,7 @@ namespace Hound.UI
 
             this.visible = nodedata.Visible;
             // For example, an alpha of 0.5 gives A = 127, since the cast truncates.
-            this.DrawColor = new Color(color.R, color.G, color.B, (byte)((float)255 * alpha));
+            this.DrawColor = new Color(color.R, color.G, color.B, (byte)(255 * alpha));
             this.Text = nodedata.Text;
 
             if (timeline != null)
@@ -490,7 +490,7 @@ namespace Hound.UI
         {
             List<KeyFrameData> list = this.timeline.KeyFrames;
             // The last keyframe's time sets the end. An empty key list throws here.
-            float endtime = (float)list[list.Count - 1].Time;
+            float endtime = list[list.Count - 1].Time;
             float time = this.Root.Timer;
 
             if (this.timeline.IsLoop == true)
@@ -515,7 +515,7 @@ namespace Hound.UI
             // key is later, afterkey stays 0.
             for (int i = 0; i < list.Count; i++)
             {
-                float count = (float)list[i].Time;
+                float count = list[i].Time;
                 if (count > time)
                 {
                     afterkey = i;
@@ -524,11 +524,11 @@ namespace Hound.UI
                 beforekey = i;
             }
 
-            float unitTime = (float)list[beforekey].Time;
-            float endUnitTime = (float)list[afterkey].Time;
+            float unitTime = list[beforekey].Time;
+            float endUnitTime = list[afterkey].Time;
             // The fraction of the way between the two keys. With keys at 10 and 30 and a time of
             // 15, this gives (10-15)/(10-30) = 0.25.
-            float param = (unitTime - (float)time) / (unitTime - (float)endUnitTime);
+            float param = (unitTime - time) / (unitTime - endUnitTime);
 
             // The interpolation type is read from the later key, so each key controls how the
             // segment leading into it is blended.
@@ -545,7 +545,7 @@ namespace Hound.UI
                             GetTransformNormal(list[beforekey]);
                             return;
                     }
-                    GetTransformLiner(list[beforekey], list[afterkey], param);
+                    GetTransformLinear(list[beforekey], list[afterkey], param);
                     break;
 
                 case InterpolationType.Spline:
@@ -554,7 +554,7 @@ namespace Hound.UI
                         GetTransformNormal(list[beforekey]);
                         return;
                     }
-                    GetTransformSprine(list[beforekey], list[afterkey], param);
+                    GetTransformSpline(list[beforekey], list[afterkey], param);
                     break;
 
                 default:
@@ -610,7 +610,7 @@ namespace Hound.UI
             {              
                 // Keeps the node's colour with the key's alpha. UseColor below then overrides this
                 // entirely.
-                this.DrawColor = new Color(this.Color.R, this.Color.G, this.Color.B, (byte)((float)255 * key.Alpha));
+                this.DrawColor = new Color(this.Color.R, this.Color.G, this.Color.B, (byte)(255 * key.Alpha));
             }
 
             if (key.UseColor == true)
@@ -625,7 +625,7 @@ namespace Hound.UI
         /// <param name="key">変化前のキーフレーム</param>
         /// <param name="key2">変化後のキーフレーム</param>
         /// <param name="param">補間係数</param>
-        private void GetTransformLiner(KeyFrameData key1, KeyFrameData key2, float param)
+        private void GetTransformLinear(KeyFrameData key1, KeyFrameData key2, float param)
         {
             if (key1.UsePriority == true)
             {
@@ -744,12 +744,12 @@ namespace Hound.UI
             {
                 c2 = key2.Color;
             }
-            float r2_ = MathHelper.Lerp(c.R, c2.R, param);
-            float g = MathHelper.Lerp(c.G, c2.G, param);
-            float b = MathHelper.Lerp(c.B, c2.B, param);
+            float red = MathHelper.Lerp(c.R, c2.R, param);
+            float green = MathHelper.Lerp(c.G, c2.G, param);
+            float blue = MathHelper.Lerp(c.B, c2.B, param);
 
             // Truncating casts, so 127.9 becomes 127.
-            this.DrawColor = new Color((byte)r2_, (byte)g, (byte)b, (byte)(255 * a));
+            this.DrawColor = new Color((byte)red, (byte)green, (byte)blue, (byte)(255 * a));
         }
 
         /// <summary>
@@ -758,9 +758,9 @@ namespace Hound.UI
         /// <param name="key1">変化前のキーフレーム</param>
         /// <param name="key2">変化後のキーフレーム</param>
         /// <param name="param">補間係数</param>
-        private void GetTransformSprine(KeyFrameData key1, KeyFrameData key2, float param)
+        private void GetTransformSpline(KeyFrameData key1, KeyFrameData key2, float param)
         {
-            GetTransformLiner(key1, key2, MathHelper.SmoothStep(0f, 1f, param));
+            GetTransformLinear(key1, key2, MathHelper.SmoothStep(0f, 1f, param));
         }
 
         /// <summary>

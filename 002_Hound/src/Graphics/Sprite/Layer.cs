@@ -13,12 +13,12 @@ namespace Hound.Graphics.Sprite
         /// <summary>レンダーターゲット</summary>
         RenderTarget2D rendertarget = null;
         /// <summary>レンダーターゲットを使用する</summary>
-        bool useRenderTaget = false;
+        bool useRenderTarget = false;
 
         /// <summary>スプライト制御</summary>
         SpriteBatch spritebatch = null;
         #endregion
-        #region Paramater
+        #region Parameter
         /// <summary>
         /// スプライトのマネージャ
         /// </summary>
@@ -79,7 +79,7 @@ namespace Hound.Graphics.Sprite
             {
                 // Null until a Draw with a PostEffect subscriber has rendered into the target, and
                 // again after Dispose.
-                if (rendertarget != null && useRenderTaget)
+                if (rendertarget != null && useRenderTarget)
                     return rendertarget.GetTexture();
                 return null;
             }
@@ -122,7 +122,7 @@ namespace Hound.Graphics.Sprite
             rendertarget = new RenderTarget2D(device, width, height, 1, SurfaceFormat.Color);
             // Stays false until Draw sees a PostEffect subscriber, so ResultTexture reports
             // nothing before then.
-            useRenderTaget = false;
+            useRenderTarget = false;
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Hound.Graphics.Sprite
                 {
                     rendertarget.Dispose();
                     rendertarget = null;
-                    useRenderTaget = false;
+                    useRenderTarget = false;
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace Hound.Graphics.Sprite
                 // keep the previous frame's image.
                 device.Clear(Color.Black);
 
-                useRenderTaget = true;
+                useRenderTarget = true;
             }
 
             // Spriteの実行

@@ -33,7 +33,7 @@ namespace Hound.Graphics.Sprite
         float priority = 0;
         IController controller = null;
         SpriteCommand absolutecommand = null;
-        ReadOnlyCollection<NamedFrame> namedframeollection;
+        ReadOnlyCollection<NamedFrame> namedframecollection;
         ReadOnlyCollection<Node> nodecollection;
         bool enable = true;
         bool visible = true;
@@ -182,7 +182,7 @@ namespace Hound.Graphics.Sprite
         /// </summary>
         public ReadOnlyCollection<NamedFrame> NamedFrames
         {
-            get { return namedframeollection; }
+            get { return namedframecollection; }
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Hound.Graphics.Sprite
         public Node()
         {
             nodecollection = new ReadOnlyCollection<Node>(nodes);
-            namedframeollection = new ReadOnlyCollection<NamedFrame>(namedframes);
+            namedframecollection = new ReadOnlyCollection<NamedFrame>(namedframes);
             Reset();
         }
 

@@ -80,8 +80,7 @@ namespace Hound.Graphics.Sprite
 			int count = input.ReadInt32();
 			for( int i = 0 ; i < count ; i++ )
 			{
-				Node subnode = null;
-				subnode = input.ReadObject<Node>();
+				Node subnode = input.ReadObject<Node>();
 				// A child that reads as null is skipped, so the node can end up with fewer
 				// children than count.
 				if( subnode != null )
@@ -357,12 +356,7 @@ namespace Hound.Graphics.Sprite
 
 			if( ViewRectangle != Rectangle.Empty )
 			{
-				Rectangle rect = new Rectangle();
-				rect.X = ViewRectangle.X;
-				rect.Y = ViewRectangle.Y;
-				rect.Width = ViewRectangle.Width;
-				rect.Height = ViewRectangle.Height;
-				AbsoluteCommand.SourceRectangle = rect;
+				AbsoluteCommand.SourceRectangle = ViewRectangle;
 			}
 
 			Rectangle temp = new Rectangle();

@@ -103,8 +103,8 @@ public sealed class SpriteManager : DrawableGameComponent
         this.spritebatch = new SpriteBatch(game.GraphicsDevice);
 
         int w; int h;
-        w = (int)game.GraphicsDevice.Viewport.Width;
-        h = (int)game.GraphicsDevice.Viewport.Height;
+        w = game.GraphicsDevice.Viewport.Width;
+        h = game.GraphicsDevice.Viewport.Height;
         // One mip level in Color format at the startup viewport size, for example 1280x720.
         this.rendertarget = new RenderTarget2D(game.GraphicsDevice,
            w, h

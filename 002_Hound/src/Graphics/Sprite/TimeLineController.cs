@@ -145,7 +145,7 @@ namespace Hound.Graphics.Sprite
                             GetTransformNormal(KeyFrames[interpol_a], targetnode, ref outcommand);
                             return;
                         }
-                        GetTransformLiner(KeyFrames[interpol_a], KeyFrames[interpol_b], targetnode, ref outcommand, param);
+                        GetTransformLinear(KeyFrames[interpol_a], KeyFrames[interpol_b], targetnode, ref outcommand, param);
                         break;
                     }
                 case InterpolationType.Spline:
@@ -234,7 +234,7 @@ namespace Hound.Graphics.Sprite
         /// キーフレーム公布適用
         /// </summary>
         /// <returns></returns>
-        private void GetTransformLiner(KeyFrame key1, KeyFrame key2, Node node, ref SpriteCommand outcommand, float param)
+        private void GetTransformLinear(KeyFrame key1, KeyFrame key2, Node node, ref SpriteCommand outcommand, float param)
         {
             //コマンドからすべてボトムライン
             Rectangle key1rect = Rectangle.Empty;
@@ -345,11 +345,11 @@ namespace Hound.Graphics.Sprite
 
                 
                 //色はLerpつかえないので。
-                float color_r = MathHelper.Lerp((float)key1color.R, (float)key2color.R, param);
+                float color_r = MathHelper.Lerp(key1color.R, key2color.R, param);
                 {
-                    float color_g = MathHelper.Lerp((float)key1color.G, (float)key2color.G, param);
+                    float color_g = MathHelper.Lerp(key1color.G, key2color.G, param);
                     {
-                        float color_b = MathHelper.Lerp((float)key1color.B, (float)key2color.B, param);
+                        float color_b = MathHelper.Lerp(key1color.B, key2color.B, param);
                         // Byte casts truncate. A channel moving from 120 to 80 at param 0.5 gives
                         // 100, and at 0.49 gives 100.4, which truncates to 100.
                         outcommand.Color = new Color((byte)color_r, (byte)color_g, (byte)color_b, (byte)(outcommand.Color.A * prtalpha));
@@ -358,10 +358,10 @@ namespace Hound.Graphics.Sprite
                             Rectangle result = new Rectangle();
                             // Each rectangle field is lerped separately and truncated, so width
                             // and height change in whole-pixel steps.
-                            result.X = (int)MathHelper.Lerp((float)key1rect.X, (float)key2rect.X, param);
-                            result.Y = (int)MathHelper.Lerp((float)key1rect.Y, (float)key2rect.Y, param);
-                            result.Width = (int)MathHelper.Lerp((float)key1rect.Width, (float)key2rect.Width, param);
-                            result.Height = (int)MathHelper.Lerp((float)key1rect.Height, (float)key2rect.Height, param);
+                            result.X = (int)MathHelper.Lerp(key1rect.X, key2rect.X, param);
+                            result.Y = (int)MathHelper.Lerp(key1rect.Y, key2rect.Y, param);
+                            result.Width = (int)MathHelper.Lerp(key1rect.Width, key2rect.Width, param);
+                            result.Height = (int)MathHelper.Lerp(key1rect.Height, key2rect.Height, param);
 
                             // (ソース矩形がEmptyのときは適用しない方がいいやな・・・)
                             if (node.GetType() == typeof(ImageNode))
@@ -389,7 +389,7 @@ namespace Hound.Graphics.Sprite
 
         private void GetTransformSpline(KeyFrame key1, KeyFrame key2, Node node, ref SpriteCommand outcommand, float param)
         {
-            GetTransformLiner(key1, key2, node, ref outcommand, MathHelper.SmoothStep(0f, 1f, param));
+            GetTransformLinear(key1, key2, node, ref outcommand, MathHelper.SmoothStep(0f, 1f, param));
         }
 
         public void SortKeyFrame()

@@ -217,10 +217,10 @@ namespace Hound.Graphics.SpriteEffect
                                 {
                                     if (ParticleCount >= ParticleList.Length)
                                         continue;
-                                    ParticleFrame partelframe = (ParticleFrame)frame;
+                                    ParticleFrame particleframe = (ParticleFrame)frame;
                                     // This is a struct copy, so the adjustments below leave the
                                     // frame's own particle settings unchanged.
-                                    ParticleList[ParticleCount] = partelframe.Particle;
+                                    ParticleList[ParticleCount] = particleframe.Particle;
                                     ParticleList[ParticleCount].position += DrawList[pcount].Position;
                                     // Only yaw (Y) takes the effect's angle; pitch (X) is left as
                                     // authored.
