@@ -259,7 +259,7 @@ namespace Hound.UI
 			set
 			{
 
-				// Visible is true by default, so only false sets useVisible.
+				// Visible is true by default, so only false sets UseVisible.
 				if (value != def.Visible)
 				{
 					usevisible = true;
@@ -309,7 +309,7 @@ namespace Hound.UI
 		/// <summary>
 		/// Visibleを使っているかを取得する。
 		/// </summary>
-		public bool useVisible
+		public bool UseVisible
 		{
 			get { return usevisible; }
 		}

@@ -132,7 +132,7 @@ namespace Hound.UI
 					{
 						for (int i = 0; i < d.PlayerCount; i++)
 						{
-							var padindex = d.PadIndexs[i];
+							var padindex = d.PadIndexes[i];
 							// PlayerIndex One to Four map to slots 0 to 3. Only a pad whose state
 							// changed this frame reaches the screen.
 							if (inputargs[(int)padindex].padstate.IsChange)
@@ -159,7 +159,7 @@ namespace Hound.UI
 						{
 							for (int i = 0; i < a.PlayerCount; i++)
 							{
-								var padindex = a.PadIndexs[i];
+								var padindex = a.PadIndexes[i];
 								if (inputargs[(int)padindex].padstate.IsChange)
 								{
 									a.SendMessage(this, null, ref inputargs[(int)padindex]);

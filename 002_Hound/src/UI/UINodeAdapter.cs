@@ -573,7 +573,7 @@ namespace Hound.UI
                 this.Priority = key.Priority;
             }
 
-            if (key.useVisible == true)
+            if (key.UseVisible == true)
             {
                 this.Visible = key.Visible;
             }
@@ -632,7 +632,7 @@ namespace Hound.UI
                 this.Priority = key1.Priority;
             }
 
-            if (key1.useVisible == true)
+            if (key1.UseVisible == true)
             {
                 this.Visible = key1.Visible;
             }

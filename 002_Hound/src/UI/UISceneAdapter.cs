@@ -48,8 +48,8 @@ namespace Hound.UI
         /// <summary>
         /// パッドアクセス用
         /// </summary>
-        public Microsoft.Xna.Framework.PlayerIndex[] PadIndexs { get { return padindexs; } }
-        private PlayerIndex[] padindexs = new PlayerIndex[4];
+        public PlayerIndex[] PadIndexes { get { return padindexes; } }
+        private PlayerIndex[] padindexes = new PlayerIndex[4];
 
         /// <summary>
         /// プレイヤー数
@@ -136,7 +136,7 @@ namespace Hound.UI
         {
             // Every pad slot starts at PlayerIndex.One, so reading any of the four slots before
             // assignment still yields a valid index.
-            for (int i = 0; i < padindexs.Length; i++) { padindexs[i] = PlayerIndex.One; }
+            for (int i = 0; i < padindexes.Length; i++) { padindexes[i] = PlayerIndex.One; }
             PlayerCount = 1;    // 最低保障
 
             // Exact type check rather than "is": a subclass of SceneData skips all setup below and
@@ -352,8 +352,7 @@ namespace Hound.UI
             // An unknown name changes nothing, not even an OnOutFocus for the current focus.
             if (Adapters.ContainsKey(name))
             {
-                UIEventArg arg;
-                arg = new UIEventArg();
+                UIEventArg arg = new UIEventArg();
 
                 if (Focus != null)
                 {
@@ -523,8 +522,7 @@ namespace Hound.UI
                         // afterwards, so a handler cannot stop the transition through it.
                         if (TransFromCallBack != null)
                         {
-                            UIPushEventArg arg;
-                            arg = new UIPushEventArg();
+                            UIPushEventArg arg = new UIPushEventArg();
                             arg.Cancel = false;
                             TransFromCallBack(this, ref arg);
                         }
@@ -538,8 +536,7 @@ namespace Hound.UI
                         TransitionState = NamedFramePresetType.TransTo;
                         if (TransToCallBack != null)
                         {
-                            UIPushEventArg arg;
-                            arg = new UIPushEventArg();
+                            UIPushEventArg arg = new UIPushEventArg();
                             arg.Cancel = false;
                             TransToCallBack(this, ref arg);
                         }
@@ -553,8 +550,7 @@ namespace Hound.UI
                         TransitionState = NamedFramePresetType.TransBackFrom;
                         if (TransBackFromCallBack != null)
                         {
-                            UIPushEventArg arg;
-                            arg = new UIPushEventArg();
+                            UIPushEventArg arg = new UIPushEventArg();
                             arg.Cancel = false;
                             TransBackFromCallBack(this, ref arg);
                         }
@@ -568,8 +564,7 @@ namespace Hound.UI
                         TransitionState = NamedFramePresetType.TransBackTo;
                         if (TransBackToCallBack != null)
                         {
-                            UIPushEventArg arg;
-                            arg = new UIPushEventArg();
+                            UIPushEventArg arg = new UIPushEventArg();
                             arg.Cancel = false;
                             TransBackToCallBack(this, ref arg);
                         }

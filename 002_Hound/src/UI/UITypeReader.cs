@@ -253,7 +253,7 @@ namespace Hound.UI
             {
                 // Each node is laid out as name, type, type-specific fields, common state, then
                 // its own child list.
-                NodeData temp = null;
+                NodeData node = null;
                 string name = input.ReadObject<string>();
                 NodeType type = input.ReadObject<NodeType>();
                 // List, SelectBox, ScrollBar and ScrollEnd carry no type-specific fields. An
@@ -266,7 +266,7 @@ namespace Hound.UI
                             counter.Digit = input.ReadObject<byte>();
                             counter.ZeroSet = input.ReadObject<bool>();
                             counter.Skins = input.ReadObject<String>();
-                            temp = counter;
+                            node = counter;
                         }
                         break;
                     case NodeType.Image:
@@ -277,7 +277,7 @@ namespace Hound.UI
                             image.FlipHorizontally = input.ReadObject<bool>();
                             image.FlipVertically = input.ReadObject<bool>();
                             image.Rectangle = input.ReadObject<Rectangle>();
-                            temp = image;
+                            node = image;
                         }
                         break;
                     case NodeType.ImagePresenter:
@@ -286,14 +286,14 @@ namespace Hound.UI
                             presenter.Fill = input.ReadObject<ImgeFillType>();
                             presenter.FlipHorizontally = input.ReadObject<bool>();
                             presenter.FlipVertically = input.ReadObject<bool>();
-                            temp = presenter;
+                            node = presenter;
                         }
                         break;
                     case NodeType.Text:
                         {
                             var text = new TextNode(data);
                             text.Color = input.ReadObject<Color>();
-                            temp = text;
+                            node = text;
                         }
                         break;
                     case NodeType.LocalizedText:
@@ -304,7 +304,7 @@ namespace Hound.UI
                             ltext.RowArrangement = input.ReadObject<UIRowArrangementType>();
                             ltext.ColumnArrangement = input.ReadObject<UIColumnArrangementType>();
 
-                            temp = ltext;
+                            node = ltext;
                         }
                         break;
                     case NodeType.Skin:
@@ -312,7 +312,7 @@ namespace Hound.UI
                             var skin = new SkinNode(data);
                             skin.Skins = input.ReadObject<string>();
                             skin.Parts = input.ReadObject<string>();
-                            temp = skin;
+                            node = skin;
                         }
                         break;
                     case NodeType.NineGrid:
@@ -324,7 +324,7 @@ namespace Hound.UI
                             nine.TopOffset = input.ReadObject<int>();
                             nine.BottomOffset = input.ReadObject<int>();
                             nine.NoCenter = input.ReadObject<bool>();
-                            temp = nine;
+                            node = nine;
                         }
                         break;
                     case NodeType.Button:
@@ -336,19 +336,19 @@ namespace Hound.UI
                             button.NextScene = input.ReadObject<String>();
                             button.Skins = input.ReadObject<string>();
                             button.Parts = input.ReadObject<string>();
-                            temp = button;
+                            node = button;
                         }
                         break;
                     case NodeType.List:
                         {
                             var list = new ListNode(data);
-                            temp = list;
+                            node = list;
                         }
                         break;
                     case NodeType.SelectBox:
                         {
                             var select = new SelectBoxNode(data);
-                            temp = select;
+                            node = select;
                         }
                         break;
                     case NodeType.ProgressBar:
@@ -356,7 +356,7 @@ namespace Hound.UI
                             var progress = new ProgressBarNode(data);
                             progress.MaxBlink = input.ReadObject<bool>();
                             progress.Skins = input.ReadObject<string>();
-                            temp = progress;
+                            node = progress;
                         }
                         break;
                     case NodeType.Cursor:
@@ -364,37 +364,37 @@ namespace Hound.UI
                             var cursor = new CursorNode(data);
                             cursor.Offset = input.ReadObject<Vector2>();
                             cursor.Skins = input.ReadObject<string>();
-                            temp = cursor;
+                            node = cursor;
                         }
                         break;
                     case NodeType.ScrollBar:
                         {
                             var bar = new ScrollBarNode(data);
-                            temp = bar;
+                            node = bar;
                         }
                         break;
                     case NodeType.ScrollEnd:
                         {
                             var end = new ScrollEndNode(data);
-                            temp = end;
+                            node = end;
                         }
                         break;
                     default:
-                        temp = new NodeData(data); break;
+                        node = new NodeData(data); break;
                 }
 
                 //共通
-                temp.Name = name;
-                temp.Type = type;
+                node.Name = name;
+                node.Type = type;
                 // Common state is read after the type-specific fields and before the children,
                 // matching the stored layout.
-                StateReader(input, temp);
+                StateReader(input, node);
 
                 // Recursion goes as deep as the nesting, and a child count of zero ends it.
-                // Children are attached to temp before temp itself is added to its parent.
-                NodeReader(input, temp);
+                // Children are attached to node before node itself is added to its parent.
+                NodeReader(input, node);
 
-                parent.Nodes.Add(temp);
+                parent.Nodes.Add(node);
             }
         }
         /// <summary>
