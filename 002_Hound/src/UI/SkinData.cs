@@ -77,8 +77,7 @@ namespace Hound.UI
 		/// <returns></returns>
 		protected override NodeData InternalClone()
 		{
-			SkinData newdata = new SkinData(this.UIData);
-			return newdata;
+			return new SkinData(this.UIData);
 		}
 	}
 }
